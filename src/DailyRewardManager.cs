@@ -1,0 +1,184 @@
+using UnityEngine;
+using System;
+using UnityEngine.SocialPlatforms;
+
+public class DailyRewardManager : MonoBehaviour {
+
+    //set once the manager has checked whether the player has already been granted his daily reward or not
+    public static event Action ERewardManagerFinished;
+
+    private void OnDisable() {
+    }
+
+    private void OnEnable() {
+
+    }
+
+    /// <summary>
+    /// Raises ERewardManagerFinished exactly once on every path, after the player accepts any
+    /// reward dialog.
+    /// </summary>
+    private void HandleEInventoryParseFinished() {
+
+        // First run gets a fixed $10 welcome gift instead of the daily roll.
+        if (DataHolder.isFirstRun) {
+
+            //award $10
+            ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(false, true, (arg1, arg2) => {
+                ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController(false);
+
+                DataHolder.AddMoney(10f);
+
+
+
+                if (ERewardManagerFinished != null) {
+                    ERewardManagerFinished();
+                }
+
+            } , " Thank you for downloading the game here is $10 you can use to buy stuff in the game!\nEnjoy!", 1, "Thank You for playing!", new string[] { "Accept" });
+
+            return;
+        }
+
+        if (CheckForReward()) {
+            AwardRandomReward();
+        } else {
+            if (ERewardManagerFinished != null) {
+                ERewardManagerFinished();
+            }
+        }
+
+    }
+
+    /// <summary>
+    /// At most one reward per UTC calendar day; the date is stored before the reward is granted.
+    /// </summary>
+    bool CheckForReward() {
+        DateTime dateZero = new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc);
+
+        // With no saved date, 1970 is used so a new player qualifies at once. The string is
+        // written and read with the current culture.
+        DateTime savedDateTime = DateTime.Parse(PlayerPrefs.GetString("lastRewardDate", dateZero.ToString()));
+
+        //current Utc time
+        if (savedDateTime.Date < DateTime.UtcNow.Date) {
+            //award with random reward
+
+       
+            //set the other time
+            PlayerPrefs.SetString("lastRewardDate" , DateTime.UtcNow.ToString());
+            PlayerPrefs.Save();
+
+            return true;
+        }
+
+            return false;
+    }
+
+    public void AwardRandomReward() {
+        
+		// Integer Range excludes the upper bound: 0, 1 or 2 chooses case, money or skin.
+		int randomIndex = UnityEngine.Random.Range (0, 3);
+
+		switch (randomIndex) {
+		case 0:
+
+            Case caseDat = Inventory.GetRandomCase();
+
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (arg1, arg2) => {
+
+				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController ();
+
+				ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(caseDat);
+                // For case and skin rewards, the finished event waits until the award view closes.
+                ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += HandleEViewControllerClosed;
+
+
+			} , "Your daily random reward was a " + caseDat.caseName + " crack it Open in the Cases and Skins menu ! Enjoy!", 1, "Your Daily Reward", new string[] { "Accept" });
+			break;
+
+		case 1:
+
+			// Money reward equals the rank id, so rank 5 gives $5.
+			int rewardMoney = RankSystem.currentRank.rankId;
+
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (false, true, (arg1, arg2) => {
+
+				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController (false);
+
+				DataHolder.AddMoney(rewardMoney);
+
+			
+                if (ERewardManagerFinished != null) {
+                    ERewardManagerFinished();
+                }
+
+			} , "Your daily random reward was " + rewardMoney + " $ ! You can receive more and more daily reward money once you rank up so make sure you track your progress at the Ranks menu !\nEnjoy!", 1, "Your Daily Reward", new string[] { "Accept" });
+			break;
+
+		case 2:
+
+			// Default objects keep dat and parentCase valid if no rank range matches.
+			ItemData dat = new ItemData ();
+			Case parentCase = new Case ();
+
+			// These checks run in order, so later matches override earlier ones: rank 10 to 16
+			// gives pink, 17 or more gives red.
+			if( RankSystem.currentRank.rankId < 7){
+				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.BLUE , out parentCase);
+			}
+
+			if( RankSystem.currentRank.rankId >= 7 && RankSystem.currentRank.rankId < 10 ){
+				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PURPLE , out parentCase);
+			}
+
+			if (RankSystem.currentRank.rankId >= 10 && RankSystem.currentRank.rankId < 15) {
+				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK , out parentCase);
+			}
+
+			if (RankSystem.currentRank.rankId >= 10 && RankSystem.currentRank.rankId < 17) { // gold is disabled
+				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK,out parentCase);
+			}
+
+			if (RankSystem.currentRank.rankId >= 17) {
+				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.RED , out parentCase);
+			}
+				
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (arg1, arg2) => {
+
+				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController ();
+
+				ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController (dat, parentCase.caseName);
+                ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += HandleEViewControllerClosed;
+
+
+			} , "Congrats your daily random reward was a " + dat.weaponType +  " " + dat.skinName + " skin! Remember you can receive rarer items once you rank up so make sure you track your progress at the Ranks menu !\nEnjoy" , 1, "Your Daily Reward" , new string[]{"Accept"});
+			break;
+		
+		default:
+			break;
+		}
+	}
+
+    void alertviewClosed(IViewController obj) {
+
+
+        if (ERewardManagerFinished != null) {
+            ERewardManagerFinished();
+        }
+
+        ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.EViewControllerClosed -= alertviewClosed;
+    }
+
+    /// <summary>
+    /// Unsubscribes after firing so the next award view close does not fire it again.
+    /// </summary>
+    void HandleEViewControllerClosed(IViewController obj) {
+        
+        if (ERewardManagerFinished != null) {
+            ERewardManagerFinished();
+        }
+
+        ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed -= HandleEViewControllerClosed;
+    }
+}
