@@ -7,12 +7,13 @@ using System;
 /// -> Admob, Vungle(improved insentivised ads), Leadbolt, Facebook 
 /// </summary>
 using UnityEngine.UI;
-using ORUI;
 using Heyzap;
 [Singleton ("AdManager", "currencies_rdy")]
 public class AdManager : ZALVITIASingletonBase<AdManager> {
 
 	const string publisherID = "YOUR_HEYZAP_PUBLISHER_ID";
+	// Seconds of double earnings that one rewarded video gives.
+	const float doubleEarningDuration = 3600f;
 	public override string ResourceName {
 		get {
 			return "AdManager";
@@ -125,6 +126,9 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 				double secsPassed = (DateTime.UtcNow - lastTimeOpen).TotalSeconds;
 				DoubleEarningTimer -= (float)secsPassed;
 			}
+		} else {
+			PlayerPrefs.SetString ("lastTimeOpenDate", DateTime.UtcNow.ToString ());
+			PlayerPrefs.Save ();
 		}
 	}
 
@@ -226,8 +230,25 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 
 
 	void OnIncentivizedComplete(string adState, string adTag) {
+		if (adState != "incentivized_result_complete") {
+			return;
+		}
 
+		if (watchingFreeCase) {
+			ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController (Inventory.GetRandomCase ());
+			CasesAwardedToday++;
+			PlayerPrefs.SetString ("freecaseLastTime", DateTime.UtcNow.ToString ());
+			watchingFreeCase = false;
+		}
 
+		if (watchingExtraEarning) {
+			isDoubleEarningActive = true;
+			DoubleEarningTimer = doubleEarningDuration;
+			DoubleEarningsAwardedToday++;
+			PlayerPrefs.SetString ("freeExtraEarningLastTime", DateTime.UtcNow.ToString ());
+			watchingExtraEarning = false;
+		}
+		PlayerPrefs.Save ();
 	}
 
 	void ResetDay() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ORUI;
 
 public class BottomToolbar : FMGUIViewController<BottomToolbar> {
 

@@ -50,7 +50,7 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
     void Start () {
 		poolElements = gameObject.transform.GetComponentsInChildren<ScrollViewPoolElement>();
        
-		// Order matters here. GetRandomItem takes the first entry whose value beats the roll, so
+		// Order matters here. GetRandomItem takes the first entry whose running total beats the roll, so
 		// the list must run from rarest to most common.
 		dropchances = new double[4] { goldDropChance, redDropChance, pinkDropChance, purpleDropChance };
         audiosource = GetComponent<AudioSource>();
@@ -65,9 +65,10 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
     }
 
     /// <summary>
-    /// Rolls a value in [0, 100) and checks it against each threshold from rarest to most common. A
-    /// roll of 3 fails gold (1) and passes red (4), so it gives a red item. A roll of 3 with no red
-    /// items skips red and passes pink (10). Rolls of 15 or more give blue.
+    /// Rolls a value in [0, 100) and checks it against the chances added up from rarest to most
+    /// common: below 1 gold, below 5 red, below 15 pink, below 30 purple. A roll of 3 fails gold and
+    /// passes red, so it gives a red item. A roll of 3 with no red items skips red and passes pink.
+    /// Rolls of 30 or more give blue.
     /// </summary>
     public ItemData GetRandomItem()
     {
@@ -76,11 +77,13 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
         var val = rng.NextDouble() * 100;
 
         var foundItem = false;
+        var threshold = 0.0;
         for (var i=0; i<dropchances.Length; i++)
         {
-            // The thresholds are not cumulative. The real odds are 1% gold, 3% red, 6% pink and 5%
-            // purple, and the remaining 85% is blue.
-            if (dropchances[i] > val)
+            // The chances add up as the loop goes, so the odds are 1% gold, 4% red, 10% pink and
+            // 15% purple, and the remaining 70% is blue.
+            threshold += dropchances[i];
+            if (threshold > val)
             {
                 // The tier is chosen by comparing its threshold value, so two tiers must never
                 // share the same number.
@@ -289,31 +292,27 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
             hastypedata = true;
         }
         
+        // The handler removes itself when the award view closes, so each opening is counted once and
+        // later award views (daily reward, rank reward, trade-up) do not run it again.
+        Action<IViewController> awardClosed = null;
+        awardClosed = (IViewController obj) =>
+        {
+            ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed -= awardClosed;
+            RankSystem.CaseOpened++;
+            ZALVITIASingletonBase<AdManager>.Instance.CasesOpened++;
+            ResetScreen();
+        };
         if (!hastypedata)
         {
             ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(data, currentCase.caseName, casetype);
             Debug.Log("Not Gold item: " + data.weaponType +"currentCase name: "+currentCase.caseName);
-            // A handler is added every time a case is opened and is never removed, so after
-            // several openings one close of the award view runs the counters and ResetScreen once
-            // for each opening so far.
-            ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += (IViewController obj) =>
-            {
-                RankSystem.CaseOpened++;
-                ZALVITIASingletonBase<AdManager>.Instance.CasesOpened++;
-                ResetScreen();
-            };
         }
         else
         {
             ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(gold_name, data);
-            ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += (IViewController obj) =>
-            {
-                RankSystem.CaseOpened++;
-                ZALVITIASingletonBase<AdManager>.Instance.CasesOpened++;
-                ResetScreen();
-            };
             Debug.Log("Was Gold item : " + data.weaponType +"knifetype: "+ gold_name);
         }
+        ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += awardClosed;
 
     }
 }

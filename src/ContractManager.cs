@@ -25,6 +25,12 @@ public class ContractManager : ZALVITIASingletonBase<ContractManager> {
 
 	bool isTradeUpEnabled;
 
+	public override string ResourceName {
+		get {
+			return "ContractManager";
+		}
+	}
+
 	public int selectedItemsCount{
 	
 		set{

@@ -8,10 +8,11 @@ public class DailyRewardManager : MonoBehaviour {
     public static event Action ERewardManagerFinished;
 
     private void OnDisable() {
+        Inventory.EInventoryParseFinished -= HandleEInventoryParseFinished;
     }
 
     private void OnEnable() {
-
+        Inventory.EInventoryParseFinished += HandleEInventoryParseFinished;
     }
 
     /// <summary>
@@ -21,7 +22,7 @@ public class DailyRewardManager : MonoBehaviour {
     private void HandleEInventoryParseFinished() {
 
         // First run gets a fixed $10 welcome gift instead of the daily roll.
-        if (DataHolder.isFirstRun) {
+        if (SessionTracker.isFirstRun) {
 
             //award $10
             ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(false, true, (arg1, arg2) => {

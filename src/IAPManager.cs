@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System;
 
 [Singleton ("IAPManager")]
-public class IAPManager : ORUI.ORSingletonBase<IAPManager>, IStoreListener
+public class IAPManager : ZALVITIASingletonBase<IAPManager>, IStoreListener
 {
 	public List<string> ConsumableProductIDs = new List<string>();
 	public List<string> NonConsumableProductIDs = new List<string>();

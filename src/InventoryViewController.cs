@@ -98,8 +98,45 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         }
     }
 
+    /// <summary>
+    /// Lists the saved cases, each resolved by name in the catalogue and carrying its record's path for
+    /// selling or opening.
+    /// </summary>
     public void FilterCases()
     {
+        skinContent.gameObject.SetActive(false);
+        stickerContent.gameObject.SetActive(false);
+        souvenirContent.gameObject.SetActive(false);
+        caseContent.gameObject.SetActive(true);
+        for (int i = 0; i < caseContent.childCount; i++)
+        {
+            Destroy(caseContent.GetChild(i).gameObject);
+        }
+
+        localCases.Clear();
+        localCases.TrimExcess();
+        var casesJsonParser = new ZALVITIAJsonParser<LocalCase>("LocalInventory/Cases");
+        var parsedCases = casesJsonParser.ParseJsonData();
+        if (parsedCases != null)
+        {
+            for (int i = 0; i < parsedCases.Count; i++)
+            {
+                var caseData = Inventory.Cases[parsedCases[i].name];
+                caseData.dataFullPath = parsedCases[i].dataFullPath;
+                localCases.Add(caseData);
+            }
+        }
+
+        scrollView.content = caseContent;
+        for (int i = 0; i < localCases.Count; i++)
+        {
+            var caseInstance = Instantiate(casIconPrefab);
+            caseInstance.InitWithData(localCases[i]);
+            caseInstance.GetComponent<RectTransform>().SetParent(caseContent, false);
+        }
+
+        caseContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 720 + 400 * localCases.Count / 3);
+        scrollView.verticalNormalizedPosition = 1.0f;
     }
 
     public void FilterSouvenirs()
@@ -107,6 +144,7 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         skinContent.gameObject.SetActive(false);
         stickerContent.gameObject.SetActive(false);
         souvenirContent.gameObject.SetActive(true);
+        caseContent.gameObject.SetActive(false);
         // Old icons go away at end of frame while new ones are added below, so for that frame both
         // sets are children.
         for (int i = 0; i < souvenirContent.childCount; i++)
@@ -233,6 +271,7 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         skinContent.gameObject.SetActive(false);
         stickerContent.gameObject.SetActive(true);
         souvenirContent.gameObject.SetActive(false);
+        caseContent.gameObject.SetActive(false);
         for (int i = 0; i < stickerContent.childCount; i++)
         {
             Destroy(stickerContent.GetChild(i).gameObject);
@@ -310,6 +349,7 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         skinContent.gameObject.SetActive(true);
         stickerContent.gameObject.SetActive(false);
         souvenirContent.gameObject.SetActive(false);
+        caseContent.gameObject.SetActive(false);
         for (int i = 0; i < skinContent.childCount; i++)
         {
             Destroy(skinContent.GetChild(i).gameObject);

@@ -1,5 +1,4 @@
 using System;
-using ORUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -37,7 +37,7 @@ public class MainMenuViewController : FMGUIViewController<MainMenuViewController
     
     void Start()
     {
-       
+        UpdateUI();
     }
     
     public void OpenRateGame()

@@ -51,5 +51,6 @@ public class PerksViewController : FMGUIViewController<PerksViewController>
                 // Perk types not handled here throw instead of being ignored.
                 throw new ArgumentOutOfRangeException();
         }
+        ZALVITIASingletonBase<MainMenuViewController>.Instance.UpdateUI();
     }
 }

@@ -91,7 +91,7 @@ public class RankSystem : MonoBehaviour {
         if(_currentRank == null && PlayerPrefs.GetInt("currentRank") > 0){
           int parsedRank = PlayerPrefs.GetInt("currentRank");
           //clamp it just ot be safe
-        parsedRank = Mathf.Clamp(parsedRank,0,RankSystem.Ranks.Length - 1);
+        parsedRank = Mathf.Clamp(parsedRank - 1,0,RankSystem.Ranks.Length - 1);
         _currentRank = Ranks[parsedRank];
 
       }

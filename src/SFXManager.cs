@@ -10,6 +10,11 @@ public class SFXManager : ZALVITIASingletonBase<SFXManager> {
   public AudioClip[] bombSounds;
   public AudioClip bombDefusedSound;
   public AudioClip hackSound;
+  public override string ResourceName {
+    get {
+      return "SFXManager";
+    }
+  }
   void Start () {
     m_audio = transform.GetComponent<AudioSource>();
   }

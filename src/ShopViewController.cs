@@ -1,4 +1,3 @@
-using ORUI;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -76,13 +75,13 @@ public class ShopViewController : FMGUIViewController<ShopViewController>
 
     public void RestorePurchases()
     {
-        ORSingletonBase<IAPManager>.Instance.RestorePurchases();
+        ZALVITIASingletonBase<IAPManager>.Instance.RestorePurchases();
     }
 
     public void InitiatePurchase(string id)
     {
         // Every product, including the special offer, is bought through BuyNonConsumable.
-        ORSingletonBase<IAPManager>.Instance.BuyNonConsumable(id);
+        ZALVITIASingletonBase<IAPManager>.Instance.BuyNonConsumable(id);
     }
 
     public void InitStoreItems(IStoreController iStore)

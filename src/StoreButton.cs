@@ -19,11 +19,11 @@ public class StoreButton : MonoBehaviour {
 
 		if (product.definition.type == ProductType.Consumable) {
 			m_Button.onClick.AddListener (() => {
-				ORUI.ORSingletonBase<IAPManager>.Instance.BuyConsumable(product.definition.storeSpecificId); 
+				ZALVITIASingletonBase<IAPManager>.Instance.BuyConsumable(product.definition.storeSpecificId); 
 			});
 		} else { // If its a non consumable we need to buy by product not by productID
 			m_Button.onClick.AddListener (() => {
-				ORUI.ORSingletonBase<IAPManager>.Instance.BuyNonConsumable(product); 
+				ZALVITIASingletonBase<IAPManager>.Instance.BuyNonConsumable(product); 
 			});
 		}
 

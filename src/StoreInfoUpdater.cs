@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using ORUI;
 /// <summary>
 /// Fills labels for the product whose id equals iapID; null labels are left untouched.
 /// </summary>
@@ -48,8 +47,8 @@ public class StoreInfoUpdater : MonoBehaviour {
   void Start () {
     // Covers a store that finished initializing before OnEnable subscribed, since the event would
     // not fire again for this object.
-    if(ORSingletonBase<IAPManager>.Instance.IsInitialized()){
-      IAPManager_OnIAPInitialized(ORSingletonBase<IAPManager>.Instance.GetCachedStore());
+    if(ZALVITIASingletonBase<IAPManager>.Instance.IsInitialized()){
+      IAPManager_OnIAPInitialized(ZALVITIASingletonBase<IAPManager>.Instance.GetCachedStore());
     }
 	}
 }

@@ -1,10 +1,9 @@
 using UnityEngine;
 
-using ORUI;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 
-public class StoreViewController : ORUI.ORUIViewController<StoreViewController>  {
+public class StoreViewController : FMGUIViewController<StoreViewController>  {
 	// Unity inspectior assignment
 	public GameObject parent;
 	

@@ -5,7 +5,10 @@ using UnityEngine;
 
 public class ZALVITIAJsonParser<T> {
     public ReserializeSettings[] Settings;
-    private const string aesKey = "AES_KEY_PLACEHOLDER";
+    public const string aesKey = "AES_KEY_PLACEHOLDER";
+
+    public ZALVITIAJsonParser(string folderName) : this(folderName, folderName, null, null, null) {
+    }
 
     public ZALVITIAJsonParser(string folderName, string fileName) : this(folderName, folderName, fileName, null, null) {
     }

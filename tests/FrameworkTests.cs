@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The UI framework and the data parser the jobs rest on, through the game running on the stand-in.
+/// </summary>
+public class FrameworkTests {
+    [Fact]
+    public void AlertCallsBackWithThePressedIndexAndCloses() {
+        Play.Start();
+        Play.AcceptWelcome();
+        var pressed = new List<int>();
+        ZALVITIAAlertViewController.Instance.PresentAlertView((button, index) => pressed.Add(index), "Pick one", 2, "Choice", "No", "Yes");
+        Player.Run(0.5f);
+        Assert.Contains("Pick one", Play.Screen);
+        Play.Click(Play.Button("\"Yes\""));
+        Assert.Equal(new[] { 1 }, pressed);
+        Assert.DoesNotContain("Pick one", Play.Screen);
+        Assert.False(ZALVITIAAlertViewController.Instance.IsPresent);
+    }
+
+    [Fact]
+    public void AlertButtonCountIsClampedToFour() {
+        Play.Start();
+        Play.AcceptWelcome();
+        ZALVITIAAlertViewController.Instance.PresentAlertView(null, "Many", 6, "Title", "a", "b", "c", "d", "e", "f");
+        Player.Run(0.5f);
+        Assert.Equal(4, Play.Screen.Split('\n').Count(l => l.Contains("> Alert/Buttons/")));
+        ZALVITIAAlertViewController.Instance.PresentAlertView(null, "None", 0, "Title");
+        Player.Run(0.5f);
+        Assert.Equal(0, Play.Screen.Split('\n').Count(l => l.Contains("> Alert/Buttons/")));
+    }
+
+    [Fact]
+    public void PopupBlocksTheScreensBelowAndGivesThemBack() {
+        Play.Start();
+        Assert.DoesNotContain("> Toolbar/Background/Shop", Play.Screen);
+        Play.AcceptWelcome();
+        Assert.Contains("> Toolbar/Background/Shop", Play.Screen);
+        Assert.Contains("> MainMenu/RateGame", Play.Screen);
+        Assert.DoesNotContain("[Alert]", Play.Screen);
+    }
+
+    [Fact]
+    public void ParserCopiesBundledDataOnFirstRunAndReadsItBack() {
+        Play.UseDataFolder(Directory.CreateTempSubdirectory("game").FullName);
+        var parser = new ZALVITIAJsonParser<Rank>("Ranks", "Ranks", "rank", null, ReserializeSettings.ReserializeWithProvidedFilename);
+        var ranks = parser.ParseJsonData();
+        Assert.Equal(18, ranks.Count);
+        var files = Directory.GetFiles(Path.Combine(Play.DataFolder, "Ranks")).Select(Path.GetFileName).ToList();
+        Assert.Contains("rank_00.json", files);
+        Assert.Contains("rank_17.json", files);
+        Assert.Equal(18, parser.ParseJsonData().Count);
+    }
+
+    [Fact]
+    public void ParserReadsBackWhatItWroteEncrypted() {
+        Play.UseDataFolder(Directory.CreateTempSubdirectory("game").FullName);
+        var parser = new ZALVITIAJsonParser<Case>("Cases", "Cases", "case", null, ReserializeSettings.EncryptWhenReserializing);
+        var cases = parser.ParseJsonData();
+        var written = File.ReadAllText(Directory.GetFiles(Path.Combine(Play.DataFolder, "Cases"))[0]);
+        Assert.DoesNotContain("caseName", written);
+        Assert.Equal(new[] { "Alpha Case", "Bravo Case" }, cases.Select(c => c.caseName).OrderBy(n => n));
+        Assert.Equal(2, parser.ParseJsonData(true).Count);
+    }
+}
