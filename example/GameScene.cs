@@ -114,6 +114,8 @@ public static class GameScene {
         Button(rate.transform, "Never", "Never", rate.NeverShowAgain);
 
         var tradeup = Screen<TradeupViewController>("Tradeup", false, false, true, false);
+        // Its close would kill the opening of the award view that Accept presents.
+        tradeup.AnimateViewController = false;
         Button(tradeup.transform, "Accept", "Accept", contract.AcceptTradeup, tradeup.CloseViewController);
         Button(tradeup.transform, "Cancel", "Cancel", contract.CancelTradeup, tradeup.CloseViewController);
 
@@ -136,7 +138,7 @@ public static class GameScene {
 
         Resources.Register("CaseOpeningViewController", CaseOpeningPrefab());
 
-        Object<Inventory>("Inventory");
+        Object<Inventory>("InventoryLoader");
         Object<DailyRewardManager>("DailyRewardManager");
         Player.StartScene();
     }
@@ -183,6 +185,8 @@ public static class GameScene {
 
     /// <summary>
     /// A screen: its canvas hidden until presented, its flags, and a close button where the player closes it.
+    /// The popups that block others animate; the tabs, the menu and the toolbar do not, since an opening
+    /// animation kills every other tween, closing ones too.
     /// </summary>
     static T Screen<T>(string name, bool closeOthers, bool stayOpen, bool blocksOthers, bool closeButton) where T : FMGUIViewController<T>, new() {
         var screen = new GameObject(name).AddComponent<T>();
@@ -190,6 +194,7 @@ public static class GameScene {
         screen.closeOtherActiveViewControllers = closeOthers;
         screen.stayOpen = stayOpen;
         screen.disableOtherUIElements = blocksOthers;
+        screen.AnimateViewController = blocksOthers;
         if (closeButton) Button(screen.transform, "Close", "Close", screen.CloseViewController);
         return screen;
     }
@@ -241,8 +246,8 @@ public static class GameScene {
         var button = Child(null, "SkinIcon").AddComponent<Button>();
         var icon = button.gameObject.AddComponent<SkinIcon>();
         button.onClick.AddListener(icon.PressSkinBtn);
-        Button(icon.transform, "Sell", "Sell", icon.SellSkin);
         Fill(icon).selectedImage.enabled = false;
+        Button(icon.transform, "Sell", "Sell", icon.SellSkin);
         return Asset(icon);
     }
 

@@ -209,7 +209,7 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 
 		DateTime lastDoubleEarningDate = DateTime.Parse (lastResetDate);
 
-		if (lastDoubleEarningDate.Day < DateTime.UtcNow.Day) {
+		if (lastDoubleEarningDate.Date < DateTime.UtcNow.Date) {
 			Debug.Log ("@AdManager: Reset Day");
 			ResetDay ();
 		}
@@ -252,6 +252,7 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 	}
 
 	void ResetDay() {
+		PlayerPrefs.SetString ("lastResetDate", DateTime.UtcNow.ToString ());
 		PlayerPrefs.SetString ("freecaseLastTime", epoch.ToString ());
 		CasesAwardedToday = 0;
 		PlayerPrefs.SetString ("DoubleEarningTimer", epoch.ToString());

@@ -11,8 +11,7 @@ using Xunit;
 public class FrameworkTests {
     [Fact]
     public void AlertCallsBackWithThePressedIndexAndCloses() {
-        Play.Start();
-        Play.AcceptWelcome();
+        Play.StartPlaying();
         var pressed = new List<int>();
         ZALVITIAAlertViewController.Instance.PresentAlertView((button, index) => pressed.Add(index), "Pick one", 2, "Choice", "No", "Yes");
         Player.Run(0.5f);
@@ -25,8 +24,7 @@ public class FrameworkTests {
 
     [Fact]
     public void AlertButtonCountIsClampedToFour() {
-        Play.Start();
-        Play.AcceptWelcome();
+        Play.StartPlaying();
         ZALVITIAAlertViewController.Instance.PresentAlertView(null, "Many", 6, "Title", "a", "b", "c", "d", "e", "f");
         Player.Run(0.5f);
         Assert.Equal(4, Play.Screen.Split('\n').Count(l => l.Contains("> Alert/Buttons/")));
@@ -39,7 +37,7 @@ public class FrameworkTests {
     public void PopupBlocksTheScreensBelowAndGivesThemBack() {
         Play.Start();
         Assert.DoesNotContain("> Toolbar/Background/Shop", Play.Screen);
-        Play.AcceptWelcome();
+        Play.Press("Accept");
         Assert.Contains("> Toolbar/Background/Shop", Play.Screen);
         Assert.Contains("> MainMenu/RateGame", Play.Screen);
         Assert.DoesNotContain("[Alert]", Play.Screen);

@@ -23,6 +23,7 @@ static class Play {
     public static void Start(string dataFolder = null) {
         UseDataFolder(dataFolder ?? Directory.CreateTempSubdirectory("game").FullName);
         ResetStatics();
+        UnityEngine.Purchasing.UnityPurchasing.ApprovePurchases = false;
         GameScene.Load();
         Player.Run(0.5f);
     }
@@ -97,9 +98,17 @@ static class Play {
     }
 
     /// <summary>
-    /// Accepts the welcome gift of a first start.
+    /// Taps the first button a touch can reach with that label.
     /// </summary>
-    public static void AcceptWelcome() {
-        Click("Alert/Buttons/Button");
+    public static void Press(string label) {
+        Click(Button("\"" + label + "\""));
+    }
+
+    /// <summary>
+    /// Starts a game and accepts the welcome gift of its first run.
+    /// </summary>
+    public static void StartPlaying() {
+        Start();
+        Press("Accept");
     }
 }

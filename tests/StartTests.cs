@@ -1,0 +1,46 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 1 and 2: the first start with its welcome gift, and the daily reward of a later day.
+/// </summary>
+public class StartTests {
+    [Fact]
+    public void FirstStartShowsTheMenuTheToolbarAndTheWelcomeGift() {
+        Play.Start();
+        var screen = Play.Screen;
+        Assert.Contains("[MainMenu]", screen);
+        Assert.Contains("Money Per Tap: $0.05", screen);
+        Assert.Contains("Defuse Speed: 1.0%", screen);
+        Assert.Contains("Hack Manager Speed: 0.0000$/sec", screen);
+        Assert.Contains("Defuse Kit Speed: 0.0000%/sec", screen);
+        Assert.Contains("[Toolbar]", screen);
+        Assert.Contains("Thank you for downloading the game here is $10", screen);
+        Play.Press("Accept");
+        Assert.Equal(10f, DataHolder.Money);
+        Assert.Equal(1, DataHolder.StartUpCount);
+        Assert.DoesNotContain("[Alert]", Play.Screen);
+    }
+
+    [Fact]
+    public void LaterDayGivesTheDailyRewardOnAccept() {
+        Play.StartPlaying();
+        PlayerPrefs.SetInt("currentRank", 1);
+        PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.AddDays(-1).ToString());
+        PlayerPrefs.Save();
+        Play.Restart();
+        var offer = Play.Screen;
+        Assert.Contains("Your Daily Reward", offer);
+        Assert.DoesNotContain("Thank you for downloading", offer);
+        Play.Press("Accept");
+        if (offer.Contains(" $ !")) {
+            Assert.Equal(10f + RankSystem.currentRank.rankId, DataHolder.Money);
+        }
+        else {
+            Assert.Contains("[Award]", Play.Screen);
+            Assert.Single(Play.Records(offer.Contains("skin!") ? "Skins" : "Cases"));
+        }
+        Assert.Equal("Recruit I", RankSystem.currentRank.name);
+    }
+}
