@@ -7,9 +7,12 @@ public class ScrollViewPoolElement : MonoBehaviour {
   RectTransform rtrans;
   ItemIcon icon;
     Vector2 startingPosition;
-	void Start () {
+  // The position is captured on waking: the screen resets its elements as it opens, before any Start.
+  void Awake () {
     rtrans = GetComponent<RectTransform>();
     startingPosition = rtrans.anchoredPosition;
+  }
+	void Start () {
     icon = GetComponent<ItemIcon>();
     icon.InitWithData(CaseOpeningViewController.Instance.GetRandomItem());
 	}
@@ -20,7 +23,7 @@ public class ScrollViewPoolElement : MonoBehaviour {
   }
 
   /// <summary>
-  /// Returns the element to the position captured in Start, not to a wrapped position.
+  /// Returns the element to the position captured in Awake, not to a wrapped position.
   /// </summary>
   public void Reset(){
     Debug.Log("@INSIDE RESET scroll pool element position BEFORE: " + rtrans.anchoredPosition.ToString());

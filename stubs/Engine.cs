@@ -37,11 +37,16 @@ namespace UnityEngine {
             var source = original is Component c ? c.gameObject : (GameObject)original;
             // The copy wakes only when it is whole.
             Player.cloning = true;
-            var copy = CloneTree(source, null, map);
-            foreach (var pair in map) {
-                if (pair.Key is Component component && !(component is Transform)) CopyFields(component, pair.Value, map);
+            GameObject copy;
+            try {
+                copy = CloneTree(source, null, map);
+                foreach (var pair in map) {
+                    if (pair.Key is Component component && !(component is Transform)) CopyFields(component, pair.Value, map);
+                }
             }
-            Player.cloning = false;
+            finally {
+                Player.cloning = false;
+            }
             Player.Refresh(copy);
             return map[original];
         }

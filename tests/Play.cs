@@ -22,6 +22,7 @@ static class Play {
     /// </summary>
     public static void Start(string dataFolder = null) {
         UseDataFolder(dataFolder ?? Directory.CreateTempSubdirectory("game").FullName);
+        Player.BeginScene();
         ResetStatics();
         UnityEngine.Purchasing.UnityPurchasing.ApprovePurchases = false;
         GameScene.Load();

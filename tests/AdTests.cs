@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Job 11: rewarded videos and their daily limits, double earnings, interstitials, and Escape.
+/// </summary>
+public class AdTests {
+    static AdManager Ads { get { return ZALVITIASingletonBase<AdManager>.Instance; } }
+
+    [Fact]
+    public void FreeCaseVideoAwardsACaseThatShowsInTheInventory() {
+        Play.StartPlaying();
+        Play.Click("MainMenu/FreeCaseVideo");
+        Assert.Contains("[Award]", Play.Screen);
+        Assert.Equal(1, Ads.CasesAwardedToday);
+        var won = ZALVITIASingletonBase<ItemAwardView>.Instance.itemIcon.weaponTypeLabel.text;
+        Play.Click("Award/Close");
+        Play.Click("Toolbar/Background/Inventory");
+        Play.Click("Inventory/CasesTab");
+        Assert.Contains("> Inventory/caseContent/CaseIcon(Clone)/Open", Play.Screen);
+        Assert.Contains(won, Play.Screen);
+    }
+
+    [Fact]
+    public void DoubleEarningsRunTheirTimerDownToOff() {
+        Play.StartPlaying();
+        Play.Click("MainMenu/DoubleEarningsVideo");
+        Assert.True(Ads.isDoubleEarningActive);
+        Assert.Equal(1, Ads.DoubleEarningsAwardedToday);
+        Assert.Contains("> MainMenu/DoubleEarnings", Play.Screen);
+        Assert.Contains("DURATION / 00:59:59", Play.Screen);
+        Play.Click("MainMenu/DoubleEarningsVideo");
+        Assert.Contains("Double Earnings are already active!", Play.Screen);
+        Play.Press("OK");
+
+        Ads.DoubleEarningTimer = 1;
+        Play.Wait(1.5f);
+        Assert.False(Ads.isDoubleEarningActive);
+        Assert.DoesNotContain("MainMenu/DoubleEarnings ", Play.Screen + " ");
+        Assert.DoesNotContain("DURATION", Play.Screen);
+    }
+
+    [Fact]
+    public void DailyLimitHoldsAcrossStartsOfTheSameDay() {
+        Play.StartPlaying();
+        Ads.CasesAwardedToday = 6;
+        Ads.DoubleEarningsAwardedToday = 5;
+        Play.Restart();
+        Play.Click("MainMenu/FreeCaseVideo");
+        Assert.Contains("You already claimed your daily limit, check back tomorrow for more free cases!", Play.Screen);
+        Play.Press("OK");
+        Play.Click("MainMenu/DoubleEarningsVideo");
+        Assert.Contains("check back tomorrow for more double earning rewards!", Play.Screen);
+        Assert.DoesNotContain("[Award]", Play.Screen);
+    }
+
+    [Fact]
+    public void InterstitialsFollowCasesAndToolbarPressesAndEscapeQuits() {
+        var shown = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(shown);
+        try {
+            Play.StartPlaying();
+            Ads.CasesOpened = 4;
+            Ads.CasesOpened++;
+            Player.Run(0.5f);
+            Assert.Contains("(an interstitial ad ran)", shown.ToString());
+            for (int i = 0; i < 3; i++) Play.Click("Toolbar/Background/Perks");
+            Assert.Single(shown.ToString().Split('\n'), l => l.Contains("interstitial"));
+            Play.Click("Toolbar/Background/Perks");
+            Assert.Equal(2, Array.FindAll(shown.ToString().Split('\n'), l => l.Contains("interstitial")).Length);
+        }
+        finally {
+            Console.SetOut(stdout);
+        }
+        Player.Focus(false);
+        Assert.NotEqual("", PlayerPrefs.GetString("lastTimeOpenDate"));
+        Player.Key(KeyCode.Escape);
+        Assert.False(Player.running);
+    }
+}
