@@ -48,7 +48,7 @@ public class AdTests {
         Play.StartPlaying();
         Ads.CasesAwardedToday = 6;
         Ads.DoubleEarningsAwardedToday = 5;
-        Play.Restart();
+        Play.RestartSameDay();
         Play.Click("MainMenu/FreeCaseVideo");
         Assert.Contains("You already claimed your daily limit, check back tomorrow for more free cases!", Play.Screen);
         Play.Press("OK");

@@ -65,4 +65,24 @@ public class FrameworkTests {
         Assert.Equal(new[] { "Alpha Case", "Bravo Case" }, cases.Select(c => c.caseName).OrderBy(n => n));
         Assert.Equal(2, parser.ParseJsonData(true).Count);
     }
+
+    [Fact]
+    public void ScreensPresentAndCloseWithAndWithoutAnimation() {
+        Play.StartPlaying();
+        var award = ZALVITIASingletonBase<ItemAwardView>.Instance;
+        award.PresentViewController(true);
+        Assert.True(award.IsPresent);
+        Player.Run(0.3f);
+        Assert.Equal(Vector3.one, award.ParentUIElement.localScale);
+        award.CloseViewController(true);
+        Player.Run(0.1f);
+        Assert.True(award.IsPresent);
+        Player.Run(0.2f);
+        Assert.False(award.IsPresent);
+        Assert.DoesNotContain("[Award]", Play.Screen);
+        award.PresentViewController(false);
+        Assert.Contains("[Award]", Play.Screen);
+        award.CloseViewController(false);
+        Assert.False(award.IsPresent);
+    }
 }

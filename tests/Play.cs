@@ -44,6 +44,14 @@ static class Play {
 
     static Dictionary<FieldInfo, object> initialStatics;
 
+    /// <summary>
+    /// A new start later the same day, its daily reward already taken.
+    /// </summary>
+    public static void RestartSameDay() {
+        PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.ToString());
+        Restart();
+    }
+
     // A new process would start every static of the game afresh: each goes back to the value it had first,
     // collections to a new empty one.
     static void ResetStatics() {
