@@ -16,7 +16,6 @@ namespace UnityEngine {
         public static Vector2 one { get { return new Vector2(1, 1); } }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -40,7 +39,6 @@ namespace UnityEngine {
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override bool Equals(object other) { return other is Vector3 v && v == this; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
     }
 
     public struct Rect {
@@ -65,7 +63,6 @@ namespace UnityEngine {
         static readonly System.Random rng = new System.Random();
         /// An int from min up to, not including, max.
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
     }
 
     public static class Debug {
@@ -76,7 +73,6 @@ namespace UnityEngine {
 
     public static class Time {
         public static float deltaTime;
-        public static float time;
     }
 
     public enum KeyCode { Escape, F, G, R }
@@ -90,7 +86,7 @@ namespace UnityEngine {
         internal static void Clear() { down.Clear(); }
     }
 
-    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, LinuxPlayer }
 
     public static class Application {
         /// The data folder: the PERSISTENT_DATA_PATH setting, else a folder in the user's local data.

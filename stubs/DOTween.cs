@@ -8,9 +8,9 @@ using UnityEngine;
 namespace DG.Tweening {
     public delegate void TweenCallback();
 
-    public enum Ease { OutQuad, InOutQuad, Linear }
+    public enum Ease { OutQuad, InOutQuad }
 
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { Default }
 
     public class Tweener {
         readonly Action<float> apply;
@@ -47,7 +47,6 @@ namespace DG.Tweening {
         float Eased(float t) {
             switch (ease) {
                 case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-                case Ease.Linear: return t;
                 default: return 1 - (1 - t) * (1 - t);
             }
         }
@@ -69,10 +68,8 @@ namespace DG.Tweening {
         }
 
         /// Stops every tween; none completes.
-        public static int KillAll() {
-            int count = tweens.Count;
+        public static void KillAll() {
             Clear();
-            return count;
         }
 
         public static void Clear() {

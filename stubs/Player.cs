@@ -37,7 +37,6 @@ namespace UnityEngine.SceneManagement {
             DG.Tweening.DOTween.Clear();
             Heyzap.HeyzapAds.started = false;
             Input.Clear();
-            Time.time = 0;
             frameCount = 0;
             quitRequested = false;
             loading = true;
@@ -58,7 +57,6 @@ namespace UnityEngine.SceneManagement {
 
         public static void Frame() {
             Time.deltaTime = FrameTime;
-            Time.time += FrameTime;
             frameCount++;
             foreach (var mb in behaviours.ToArray()) {
                 if (mb.live && !mb.started) {
@@ -77,7 +75,7 @@ namespace UnityEngine.SceneManagement {
                 later.Remove(due);
                 Guard(due.Value);
             }
-            DG.Tweening.DOTween.Tick(FrameTime);
+            DG.Tweening.DOTween.Tick(Time.deltaTime);
             foreach (var mb in behaviours.ToArray()) {
                 if (mb is GridLayoutGroup grid && grid.isActiveAndEnabled) Guard(grid.CalculateLayoutInputHorizontal);
             }

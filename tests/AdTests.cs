@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -59,23 +58,18 @@ public class AdTests {
 
     [Fact]
     public void InterstitialsFollowCasesAndToolbarPressesAndEscapeQuits() {
-        var shown = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(shown);
-        try {
-            Play.StartPlaying();
+        Play.StartPlaying();
+        var shown = Play.Log(() => {
             Ads.CasesOpened = 4;
             Ads.CasesOpened++;
             Player.Run(0.5f);
-            Assert.Contains("(an interstitial ad ran)", shown.ToString());
+        }, true);
+        Assert.Contains("(an interstitial ad ran)", shown);
+        shown = Play.Log(() => {
             for (int i = 0; i < 3; i++) Play.Click("Toolbar/Background/Perks");
-            Assert.Single(shown.ToString().Split('\n'), l => l.Contains("interstitial"));
-            Play.Click("Toolbar/Background/Perks");
-            Assert.Equal(2, Array.FindAll(shown.ToString().Split('\n'), l => l.Contains("interstitial")).Length);
-        }
-        finally {
-            Console.SetOut(stdout);
-        }
+        }, true);
+        Assert.DoesNotContain("interstitial", shown);
+        Assert.Contains("(an interstitial ad ran)", Play.Log(() => Play.Click("Toolbar/Background/Perks"), true));
         Player.Focus(false);
         Assert.NotEqual("", PlayerPrefs.GetString("lastTimeOpenDate"));
         Player.Key(KeyCode.Escape);

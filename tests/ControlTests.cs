@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -49,16 +47,7 @@ public class ControlTests {
 
     [Fact]
     public void ToolbarButtonsPlayTheButtonSound() {
-        var log = new StringWriter();
-        var stderr = Console.Error;
-        Console.SetError(log);
-        try {
-            Play.StartPlaying();
-            Play.Click("Toolbar/Background/Ranks");
-            Assert.Contains("(sound: button)", log.ToString());
-        }
-        finally {
-            Console.SetError(stderr);
-        }
+        Play.StartPlaying();
+        Assert.Contains("(sound: button)", Play.Log(() => Play.Click("Toolbar/Background/Ranks")));
     }
 }

@@ -101,6 +101,24 @@ static class Play {
         return end < 0 ? line.Substring(start).Trim() : line.Substring(start, end - start);
     }
 
+    /// <summary>
+    /// What the game writes to standard error, or to standard output, while it plays.
+    /// </summary>
+    public static string Log(Action play, bool standardOutput = false) {
+        var log = new StringWriter();
+        var previous = standardOutput ? Console.Out : Console.Error;
+        if (standardOutput) Console.SetOut(log);
+        else Console.SetError(log);
+        try {
+            play();
+        }
+        finally {
+            if (standardOutput) Console.SetOut(previous);
+            else Console.SetError(previous);
+        }
+        return log.ToString();
+    }
+
     public static string[] Records(string folder) {
         var path = Path.Combine(DataFolder, "LocalInventory", folder);
         return Directory.Exists(path) ? Directory.GetFiles(path) : new string[0];

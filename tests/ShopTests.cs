@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -61,23 +59,14 @@ public class ShopTests {
 
     [Fact]
     public void ShopLabelsFillAndUnpaidPurchasesFail() {
-        var log = new StringWriter();
-        var stderr = Console.Error;
-        Console.SetError(log);
-        try {
-            Play.StartPlaying();
-            Play.Click("Toolbar/Background/Shop");
-            Assert.Contains("com.csgocasesimulator.unlockall", Play.Screen);
-            Play.Click("Shop/UnlockAll/Buy");
-            Assert.Contains("Purchase Failed", Play.Screen);
-            Assert.False(DataHolder.IsSouvenirUnlocked || DataHolder.IsStickerUnlocked || DataHolder.isAllUnlockPurchased);
-            Play.Press("Close");
-            Play.Click("Shop/Restore");
-            Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log.ToString());
-        }
-        finally {
-            Console.SetError(stderr);
-        }
+        Play.StartPlaying();
+        Play.Click("Toolbar/Background/Shop");
+        Assert.Contains("com.csgocasesimulator.unlockall", Play.Screen);
+        Play.Click("Shop/UnlockAll/Buy");
+        Assert.Contains("Purchase Failed", Play.Screen);
+        Assert.False(DataHolder.IsSouvenirUnlocked || DataHolder.IsStickerUnlocked || DataHolder.isAllUnlockPurchased);
+        Play.Press("Close");
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform", Play.Log(() => Play.Click("Shop/Restore")));
     }
 
     [Fact]
