@@ -100,14 +100,11 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
 
     /// <summary>
     /// Lists the saved cases, each resolved by name in the catalogue and carrying its record's path for
-    /// selling or opening.
+    /// selling or opening. The case grid stands beside the other tabs' grids, so the case shop can refresh
+    /// it when it closes without changing the tab on show.
     /// </summary>
     public void FilterCases()
     {
-        skinContent.gameObject.SetActive(false);
-        stickerContent.gameObject.SetActive(false);
-        souvenirContent.gameObject.SetActive(false);
-        caseContent.gameObject.SetActive(true);
         for (int i = 0; i < caseContent.childCount; i++)
         {
             Destroy(caseContent.GetChild(i).gameObject);
@@ -144,7 +141,6 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         skinContent.gameObject.SetActive(false);
         stickerContent.gameObject.SetActive(false);
         souvenirContent.gameObject.SetActive(true);
-        caseContent.gameObject.SetActive(false);
         // Old icons go away at end of frame while new ones are added below, so for that frame both
         // sets are children.
         for (int i = 0; i < souvenirContent.childCount; i++)
@@ -257,6 +253,13 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
             Destroy(skinContent.GetChild(i).gameObject);
         }
 
+        for (int i = 0; i < caseContent.childCount; i++)
+        {
+            Destroy(caseContent.GetChild(i).gameObject);
+        }
+
+        localCases.Clear();
+        localCases.TrimExcess();
         localStickers.Clear();
         localStickers.TrimExcess();
         localSkins.Clear();
@@ -271,7 +274,6 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         skinContent.gameObject.SetActive(false);
         stickerContent.gameObject.SetActive(true);
         souvenirContent.gameObject.SetActive(false);
-        caseContent.gameObject.SetActive(false);
         for (int i = 0; i < stickerContent.childCount; i++)
         {
             Destroy(stickerContent.GetChild(i).gameObject);
@@ -349,7 +351,6 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         skinContent.gameObject.SetActive(true);
         stickerContent.gameObject.SetActive(false);
         souvenirContent.gameObject.SetActive(false);
-        caseContent.gameObject.SetActive(false);
         for (int i = 0; i < skinContent.childCount; i++)
         {
             Destroy(skinContent.GetChild(i).gameObject);

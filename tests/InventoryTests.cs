@@ -82,6 +82,7 @@ public class InventoryTests {
         award.CloseViewController(false);
         award.PresentViewController(souvenir, "Souvenir Package", CaseOpeningViewController.CaseType.Souvenir);
         award.CloseViewController(false);
+        Play.Click("Toolbar/Background/Main");
         Play.Click("Toolbar/Background/Inventory");
         Assert.Contains(skin.skinName, Play.Screen);
         Assert.Contains("Sell for $" + skin.skinPrice, Play.Screen);
@@ -97,8 +98,11 @@ public class InventoryTests {
         Assert.Equal(10f + skin.skinPrice, DataHolder.Money, 3);
         Assert.Empty(Play.Records("Skins"));
 
+        WinCase("Alpha Case");
+        Play.Click("Inventory/CasesTab");
         Play.Click("Inventory/Delete");
         Play.Press("DELETE");
+        Assert.DoesNotContain("CaseIcon", Play.Screen);
         Assert.False(Directory.Exists(Path.Combine(Play.DataFolder, "LocalInventory")));
         Play.Click("Inventory/StickersTab");
         Assert.DoesNotContain(sticker.skinName, Play.Screen);

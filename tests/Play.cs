@@ -21,6 +21,7 @@ static class Play {
     /// Starts the game on a new data folder, or on the given one to continue a game.
     /// </summary>
     public static void Start(string dataFolder = null) {
+        if (dataFolder == null && DataFolder != null && Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);
         UseDataFolder(dataFolder ?? Directory.CreateTempSubdirectory("game").FullName);
         Player.BeginScene();
         ResetStatics();
