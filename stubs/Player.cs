@@ -19,9 +19,7 @@ namespace UnityEngine.SceneManagement {
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
         static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
-        static bool loading;
-        internal static bool Building { get { return loading; } }
-        internal static bool quitRequested, cloning;
+        internal static bool loading, quitRequested, cloning;
         public static int frameCount { get; private set; }
         public static bool running { get; private set; }
 

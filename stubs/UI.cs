@@ -17,7 +17,7 @@ namespace UnityEngine.Events {
 
         protected void Add(Delegate listener) {
             listeners.Add(listener);
-            if (Player.Building) persistent.Add(listener);
+            if (Player.loading) persistent.Add(listener);
         }
 
         protected void Remove(Delegate listener) { listeners.Remove(listener); }
