@@ -148,9 +148,18 @@ namespace UnityEngine.EventSystems {
         void OnEnable() { current = this; }
     }
 
+    /// <summary>
+    /// Its selected object is its event system's selection, the one Selectable.Select sets.
+    /// </summary>
     public class BaseEventData {
-        public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
+        readonly EventSystem eventSystem;
+
+        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
+
+        public GameObject selectedObject {
+            get { return eventSystem.selected; }
+            set { eventSystem.selected = value; }
+        }
     }
 
     public class PointerEventData : BaseEventData {
