@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// shows the screen after each. Log lines go to standard error.
 /// </summary>
 public static class Program {
-    const string Help = "commands: click PATH | drag PATH X Y | key NAME | wait SECONDS | show | quit";
+    const string Help = "commands: click PATH | drag PATH X Y | key NAME | focus off|on | wait SECONDS | show | quit";
 
     public static void Main() {
         GameScene.Load();
@@ -42,6 +42,10 @@ public static class Program {
             case "key":
                 if (parts.Length < 2 || !Enum.TryParse(parts[1], true, out KeyCode key)) return false;
                 Player.Key(key);
+                return true;
+            case "focus":
+                if (parts.Length < 2 || parts[1] != "off" && parts[1] != "on") return false;
+                Player.Focus(parts[1] == "on");
                 return true;
             case "wait":
                 if (parts.Length < 2 || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds)) return false;

@@ -23,6 +23,7 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 
 		if(DataHolder.CanShowAds && HZInterstitialAd.IsAvailable()) {		
 			HZInterstitialAd.Show ();
+			HZInterstitialAd.Fetch();
 		}
 	}
 

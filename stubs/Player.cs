@@ -94,8 +94,9 @@ namespace UnityEngine.SceneManagement {
             running = false;
         }
 
-        /// The game losing or regaining focus, as when the player leaves the app and returns.
+        /// The game losing or regaining focus, as when the player leaves the app and returns: a phone pauses it too.
         public static void Focus(bool hasFocus) {
+            SendAll("OnApplicationPause", !hasFocus);
             SendAll("OnApplicationFocus", hasFocus);
         }
 

@@ -70,6 +70,10 @@ public class AdTests {
         }, true);
         Assert.DoesNotContain("interstitial", shown);
         Assert.Contains("(an interstitial ad ran)", Play.Log(() => Play.Click("Toolbar/Background/Perks"), true));
+        shown = Play.Log(() => {
+            for (int i = 0; i < 4; i++) Play.Click("Toolbar/Background/Perks");
+        }, true);
+        Assert.Contains("(an interstitial ad ran)", shown);
         Player.Focus(false);
         Assert.NotEqual("", PlayerPrefs.GetString("lastTimeOpenDate"));
         Player.Key(KeyCode.Escape);
