@@ -232,6 +232,15 @@ namespace UnityEngine {
 
     public class CanvasGroup : Behaviour {
         public bool interactable = true;
+
+        /// As in Unity, a group that is not interactable, on the object or above it, stops its presses.
+        internal static bool Allow(Transform t) {
+            for (; t != null; t = t.parent) {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && !group.interactable) return false;
+            }
+            return true;
+        }
     }
 }
 

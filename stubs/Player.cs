@@ -222,12 +222,9 @@ namespace UnityEngine.SceneManagement {
             if (go == null || !go.activeInHierarchy) return false;
             var selectable = go.GetComponent<Selectable>();
             if (selectable != null && (!selectable.enabled || !selectable.interactable)) return false;
+            if (!CanvasGroup.Allow(go.transform)) return false;
             Canvas canvas = null;
-            for (var t = go.transform; t != null; t = t.parent) {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && !group.interactable) return false;
-                if (canvas == null) canvas = t.GetComponent<Canvas>();
-            }
+            for (var t = go.transform; t != null && canvas == null; t = t.parent) canvas = t.GetComponent<Canvas>();
             return canvas != null && canvas.enabled;
         }
 

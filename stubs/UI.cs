@@ -85,17 +85,7 @@ namespace UnityEngine.UI {
             if (EventSystem.current != null) EventSystem.current.selected = gameObject;
         }
 
-        // As in Unity, a CanvasGroup above it that is not interactable makes it not interactable.
-        protected bool CanPress {
-            get {
-                if (!isActiveAndEnabled || !interactable) return false;
-                for (var t = transform; t != null; t = t.parent) {
-                    var group = t.GetComponent<CanvasGroup>();
-                    if (group != null && !group.interactable) return false;
-                }
-                return true;
-            }
-        }
+        protected bool CanPress { get { return isActiveAndEnabled && interactable && CanvasGroup.Allow(transform); } }
     }
 
     public class Button : Selectable, ISubmitHandler {
