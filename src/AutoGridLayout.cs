@@ -51,7 +51,7 @@ using UnityEditor;
         {
           cloumnLenth = 1;
         }
-        rowLenth = Mathf.CeilToInt(transform.childCount / cloumnLenth);
+        rowLenth = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / cloumnLenth));
       }
       else
       {
@@ -61,7 +61,7 @@ using UnityEditor;
         {
           rowLenth = 1;
         }
-        cloumnLenth = Mathf.CeilToInt(transform.childCount / rowLenth);
+        cloumnLenth = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / rowLenth));
       }
 
       float height = rectTransform.rect.height - (rowLenth - 1) * spacing.y - (padding.top + padding.bottom);

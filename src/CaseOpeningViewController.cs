@@ -201,6 +201,8 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
         hideOverlay.SetActive(true);
         caseImage.gameObject.SetActive(true);
         keyImage.gameObject.SetActive(true);
+        casePriceText.gameObject.SetActive(true);
+        keyPriceText.gameObject.SetActive(true);
 
         if (currentCase.icons.CaseIconImage != null)
         {

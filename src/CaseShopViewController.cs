@@ -100,8 +100,8 @@ public class CaseShopViewController : FMGUIViewController<CaseShopViewController
             }
 
         // The height counts both collections even when only one of them is unlocked, and it uses
-        // 320 per row. Integer division drops a partial last row: 7 items give 2 rows, 640 units.
-        content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,320 * ((Inventory.Stickers.Count + Inventory.Souvenirs.Count + extraButtons) / 3));
+        // 320 per row. A partial last row counts as a row: 7 items give 3 rows, 960 units.
+        content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,320 * ((Inventory.Stickers.Count + Inventory.Souvenirs.Count + extraButtons + 2) / 3));
     }
 
 	public void FilterRegularCases()
@@ -114,9 +114,9 @@ public class CaseShopViewController : FMGUIViewController<CaseShopViewController
             test.InitWithData(item.Value);
             test.transform.SetParent(content, false);
         }
-        // Three buttons per row and 300 units per row. With 7 cases, 7/3 = 2, so the height is 600
-        // and the seventh button is left out of the computed height.
-        content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 300 * (Inventory.Cases.Count/3));
+        // Three buttons per row and 300 units per row, a partial last row counted: with 7 cases,
+        // (7+2)/3 = 3, so the height is 900 and the seventh button lies inside it.
+        content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 300 * ((Inventory.Cases.Count + 2)/3));
     }
 
 

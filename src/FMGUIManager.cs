@@ -66,11 +66,12 @@ public class FMGUIManager : MonoBehaviour {
 
     private static void OnViewControllerOpened(IViewController vc) {
         // Closing in a loop can change activeViewControllers through the close events, so the
-        // index walk may skip entries.
+        // walk goes over a copy taken before the first close.
         if (vc.CloseOtherActiveViewControllers && activeViewControllers.Count > 0) {
-            for (int i = 0; i < activeViewControllers.Count; i++) {
-                if(activeViewControllers[i].StayOpen) continue;
-                activeViewControllers[i].CloseViewController();
+            var others = activeViewControllers.ToArray();
+            for (int i = 0; i < others.Length; i++) {
+                if(others[i].StayOpen) continue;
+                others[i].CloseViewController();
             }
             if (EViewControllerOpened != null) {
                 EViewControllerOpened(vc);

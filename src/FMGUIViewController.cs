@@ -168,8 +168,7 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
     }
 
     public virtual void PresentViewController(bool withAnimation, Action finishedCallback) {
-        int prensent = false ? 1 : 0;
-        FMGUIManager.CanPresentViewControllers = prensent == 1;
+        int prensent = FMGUIManager.CanPresentViewControllers ? 0 : 1;
         if (prensent == 1) {
             Debug.LogWarning("--- WARNING! -- You are trying to present a viewcontroller but CanPresentViewControllers is set to false.\n" + "Please check if this behaviour is desired, if not then set it to true in FMGUIManager! ");
             return;
@@ -206,13 +205,20 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
         // Visibility, input and the open event are set before any animation starts, so the screen
         // is live while it scales up.
         SetViewState(true);
-        // Without animation finishedCallback is never invoked.
+        // Without animation the screen is shown at full scale at once and finishedCallback runs
+        // right away.
         if (withAnimation) {
             DefaultOpenAnimation(delegate {
                 if (finishedCallback != null) {
                     finishedCallback();
                 }
             });
+        }
+        else {
+            this.ParentUIElement.localScale = Vector3.one;
+            if (finishedCallback != null) {
+                finishedCallback();
+            }
         }
     }
 
@@ -249,8 +255,10 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
             });
         }
         else {
-            // With CloseOtherActiveViewControllers, state changes a frame later; the callback runs
-            // before that.
+            // A close animation still running here is stopped, so it does not end the screen a
+            // second time. With CloseOtherActiveViewControllers, state changes a frame later; the
+            // callback runs before that.
+            DOTween.Kill(this.ParentUIElement);
             if (CloseOtherActiveViewControllers && isActiveAndEnabled) {
                 StartCoroutine(closevc(false));
             }
@@ -344,9 +352,9 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
     }
 
     protected virtual void DefaultOpenAnimation(TweenCallback finishedCallback) {
-        // KillAll stops every DOTween tween in the game, including other screens' animations,
-        // whose OnComplete callbacks then never run.
-        DOTween.KillAll();
+        // Only this screen's own tweens are stopped, so a close still running here never ends
+        // it later; other screens' animations run on and complete.
+        DOTween.Kill(this.ParentUIElement);
 
         // Always starts from zero scale so a half-finished close does not leave the open animation
         // starting midway.
@@ -354,7 +362,7 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
             this.ParentUIElement.localScale = Vector3.zero;
 
         // Scales from 0 to 1 over 0.25 seconds.
-        var tweener = DOTween.To(() => this.ParentUIElement.localScale, (x) => this.ParentUIElement.localScale = x, Vector3.one, 0.25f);
+        var tweener = DOTween.To(() => this.ParentUIElement.localScale, (x) => this.ParentUIElement.localScale = x, Vector3.one, 0.25f).SetTarget(this.ParentUIElement);
         if (finishedCallback != null) {
             tweener.OnComplete(finishedCallback);
         }
@@ -365,9 +373,9 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
     }
 
     protected virtual void DefaultCloseAnimation(TweenCallback finishedCallback) {
-        DOTween.KillAll();
+        DOTween.Kill(this.ParentUIElement);
         // Scales from the current value to 0 over 0.25 seconds.
-        var tweener = DOTween.To(() => this.ParentUIElement.localScale, (x) => this.ParentUIElement.localScale = x, Vector3.zero, 0.25f);
+        var tweener = DOTween.To(() => this.ParentUIElement.localScale, (x) => this.ParentUIElement.localScale = x, Vector3.zero, 0.25f).SetTarget(this.ParentUIElement);
         if (finishedCallback != null) {
             tweener.OnComplete(finishedCallback);
         }

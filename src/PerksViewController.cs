@@ -30,7 +30,7 @@ public class PerksViewController : FMGUIViewController<PerksViewController>
     private void HandleEPerkUpgraded(Perk perk)
     {
         // Shows the alert before the perk's DataHolder value is applied.
-        ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(perk.perkType.ToString() + "was Upgraded successfully to lvl" + perk.currentLevel);
+        ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(perk.perkType.ToString() + " was Upgraded successfully to lvl " + perk.currentLevel);
         switch (perk.perkType)
         {
             case Perk.PerkType.HackSpeed:

@@ -95,12 +95,14 @@ public class ZALVITIAAlertViewController : FMGUIViewController<ZALVITIAAlertView
         if (!masterButtonPrefab.gameObject.activeSelf) {
             masterButtonPrefab.gameObject.SetActive(true);
         }
+        // The prefab is reused, so the last alert's listeners are dropped before this alert's are
+        // added.
+        masterButtonPrefab.onClick.RemoveAllListeners();
 
 		if (buttonCount == 0) {
 			masterButtonPrefab.gameObject.SetActive (false);
 		} else if (buttonCount == 1) {
-			// A single-button alert closes itself even without a callback. The listener is never
-			// removed, so it builds up over repeated calls.
+			// A single-button alert closes itself even without a callback.
 			masterButtonPrefab.onClick.AddListener (delegate {
 				CloseViewController (true);		
 			});
@@ -154,12 +156,12 @@ public class ZALVITIAAlertViewController : FMGUIViewController<ZALVITIAAlertView
 				int btnIndex = i;
 
 				UnityEngine.Events.UnityAction del = null;
-				// The callback runs before the alert closes, and the listener removes itself so it
-				// runs only once.
+				// The alert closes before the callback runs, so an alert the callback presents stays
+				// open, and the listener removes itself so it runs only once.
 				del = delegate {
-					callback (btn, btnIndex);
-
 					CloseViewController(false);
+
+					callback (btn, btnIndex);
 
 					btn.onClick.RemoveListener(del);
 				};

@@ -57,6 +57,7 @@ namespace UnityEngine {
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        public static int Max(int a, int b) { return a > b ? a : b; }
     }
 
     public static class Random {

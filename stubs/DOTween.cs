@@ -18,6 +18,7 @@ namespace DG.Tweening {
         float elapsed;
         Ease ease = Ease.OutQuad;
         TweenCallback onComplete;
+        internal object target;
         internal bool killed;
 
         internal Tweener(Action<float> apply, float duration) {
@@ -27,6 +28,11 @@ namespace DG.Tweening {
 
         public Tweener SetEase(Ease ease) {
             this.ease = ease;
+            return this;
+        }
+
+        public Tweener SetTarget(object target) {
+            this.target = target;
             return this;
         }
 
@@ -65,6 +71,13 @@ namespace DG.Tweening {
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) {
             Vector3 start = getter();
             return Add(new Tweener(t => setter(start + (endValue - start) * t), duration));
+        }
+
+        /// Stops the tweens of that target; none completes.
+        public static void Kill(object target) {
+            foreach (var tween in tweens) {
+                if (Equals(tween.target, target)) tween.killed = true;
+            }
         }
 
         /// Stops every tween; none completes.

@@ -22,6 +22,9 @@ namespace UnityEngine.Events {
 
         protected void Remove(Delegate listener) { listeners.Remove(listener); }
 
+        /// Drops the listeners added while playing; the inspector's stay.
+        public void RemoveAllListeners() { listeners.RemoveAll(listener => !persistent.Contains(listener)); }
+
         protected Delegate[] Listeners { get { return listeners.ToArray(); } }
 
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map) {

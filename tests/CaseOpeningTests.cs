@@ -42,6 +42,8 @@ public class CaseOpeningTests {
         Assert.Equal(1, RankSystem.CaseOpened);
         Play.Press("Ok");
         Play.Click("Award/Close");
+        Assert.Contains("$1.2", Play.Screen);
+        Assert.Contains("$2.5", Play.Screen);
 
         Spin(opening);
         Play.Click("Award/Close");

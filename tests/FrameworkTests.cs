@@ -20,6 +20,14 @@ public class FrameworkTests {
         Assert.Equal(new[] { 1 }, pressed);
         Assert.DoesNotContain("Pick one", Play.Screen);
         Assert.False(ZALVITIAAlertViewController.Instance.IsPresent);
+
+        ZALVITIAAlertViewController.Instance.PresentAlertView((button, index) => ZALVITIAAlertViewController.Instance.PresentAlertView("Next one"), "First", 1, "Chain", "Go");
+        Player.Run(0.5f);
+        Play.Press("Go");
+        Assert.Contains("Next one", Play.Screen);
+        Play.Press("OK");
+        Assert.Equal(new[] { 1 }, pressed);
+        Assert.False(ZALVITIAAlertViewController.Instance.IsPresent);
     }
 
     [Fact]
@@ -80,9 +88,20 @@ public class FrameworkTests {
         Player.Run(0.2f);
         Assert.False(award.IsPresent);
         Assert.DoesNotContain("[Award]", Play.Screen);
-        award.PresentViewController(false);
+        var shown = false;
+        award.PresentViewController(false, () => shown = true);
         Assert.Contains("[Award]", Play.Screen);
+        Assert.Equal(Vector3.one, award.ParentUIElement.localScale);
+        Assert.True(shown);
         award.CloseViewController(false);
         Assert.False(award.IsPresent);
+
+        award.PresentViewController(true);
+        Player.Run(0.3f);
+        award.CloseViewController(true);
+        ZALVITIAAlertViewController.Instance.PresentAlertView("Meanwhile");
+        Player.Run(0.5f);
+        Assert.False(award.IsPresent);
+        Assert.Contains("Meanwhile", Play.Screen);
     }
 }

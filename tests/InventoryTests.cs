@@ -39,6 +39,10 @@ public class InventoryTests {
         Assert.Equal(11.2f, DataHolder.Money, 3);
         Assert.Equal(1.2f, RankSystem.MoneyEarned, 3);
         Assert.Empty(Play.Records("Cases"));
+        Assert.Contains("Rank Achieved", Play.Screen);
+        Play.Press("Ok");
+        Assert.Single(Play.Records("Skins"));
+        Play.Click("Award/Close");
         Play.Click("Inventory/CasesTab");
         Assert.DoesNotContain("CaseIcon", Play.Screen);
     }

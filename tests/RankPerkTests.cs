@@ -56,7 +56,7 @@ public class RankPerkTests {
         Assert.Contains("LvL: I", Play.Screen);
         Assert.Contains("Upgrade to Lvl II  / $5", Play.Screen);
         Play.Click("Perks/HackSpeed/Upgrade");
-        Assert.Contains("HackSpeedwas Upgraded successfully to lvl1", Play.Screen);
+        Assert.Contains("HackSpeed was Upgraded successfully to lvl 1", Play.Screen);
         Assert.Equal(5f, DataHolder.Money);
         Assert.Equal(0.1f, DataHolder.HackClickStep);
         Assert.Contains("Money Per Tap: $0.1", Play.Screen);

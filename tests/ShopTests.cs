@@ -16,13 +16,15 @@ public class ShopTests {
         Assert.Contains("$1.32", Play.Screen);
         Assert.Contains("\"Bravo Case\"", Play.Screen);
         Assert.Contains("$3.74", Play.Screen);
+        var shop = ZALVITIASingletonBase<CaseShopViewController>.Instance;
+        Assert.Equal(300f, shop.content.rect.height);
 
         Assert.True(Player.Drag("CaseShop/Switch/Knob", 100, 0));
         Play.Wait(0.5f);
         Assert.Contains("Souvenirs and Stickers locked", Play.Screen);
         Play.Press("Shop");
         Assert.Contains("[Shop]", Play.Screen);
-        var uiSwitch = ZALVITIASingletonBase<CaseShopViewController>.Instance.uiSwitch;
+        var uiSwitch = shop.uiSwitch;
         Assert.Equal(0, uiSwitch.currentState);
         Assert.Equal(uiSwitch.startPos, uiSwitch.switchBtn.anchoredPosition);
     }
@@ -51,6 +53,7 @@ public class ShopTests {
         Assert.Contains("\"Sticker Capsule\"", Play.Screen);
         Assert.Contains("\"Souvenir Package\"", Play.Screen);
         Assert.DoesNotContain("Alpha Case", Play.Screen);
+        Assert.Equal(320f, ZALVITIASingletonBase<CaseShopViewController>.Instance.content.rect.height);
         Play.Click(Play.Button("\"Sticker Capsule\""));
         Play.Click("Singleton_CaseOpeningViewController/Open");
         Play.Wait(7.5f);
