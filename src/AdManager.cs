@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Ad manager.
@@ -121,14 +122,14 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 			// app gained focus
 			// need to update timer based on playerprefs time
 			if (isDoubleEarningActive) {
-				string lastTimeOpenString = PlayerPrefs.GetString ("lastTimeOpenDate", DateTime.UtcNow.ToString ());
-				DateTime lastTimeOpen = DateTime.Parse (lastTimeOpenString);
+				string lastTimeOpenString = PlayerPrefs.GetString ("lastTimeOpenDate", DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
+				DateTime lastTimeOpen = DateTime.Parse (lastTimeOpenString, CultureInfo.InvariantCulture);
 
 				double secsPassed = (DateTime.UtcNow - lastTimeOpen).TotalSeconds;
 				DoubleEarningTimer -= (float)secsPassed;
 			}
 		} else {
-			PlayerPrefs.SetString ("lastTimeOpenDate", DateTime.UtcNow.ToString ());
+			PlayerPrefs.SetString ("lastTimeOpenDate", DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
 			PlayerPrefs.Save ();
 		}
 	}
@@ -205,10 +206,10 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 		HZInterstitialAd.Fetch ();
 
 
-		string lastResetDate = PlayerPrefs.GetString ("lastResetDate",epoch.ToString());
+		string lastResetDate = PlayerPrefs.GetString ("lastResetDate",epoch.ToString(CultureInfo.InvariantCulture));
 
 
-		DateTime lastDoubleEarningDate = DateTime.Parse (lastResetDate);
+		DateTime lastDoubleEarningDate = DateTime.Parse (lastResetDate, CultureInfo.InvariantCulture);
 
 		if (lastDoubleEarningDate.Date < DateTime.UtcNow.Date) {
 			Debug.Log ("@AdManager: Reset Day");
@@ -238,7 +239,7 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 		if (watchingFreeCase) {
 			ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController (Inventory.GetRandomCase ());
 			CasesAwardedToday++;
-			PlayerPrefs.SetString ("freecaseLastTime", DateTime.UtcNow.ToString ());
+			PlayerPrefs.SetString ("freecaseLastTime", DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
 			watchingFreeCase = false;
 		}
 
@@ -246,18 +247,18 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 			isDoubleEarningActive = true;
 			DoubleEarningTimer = doubleEarningDuration;
 			DoubleEarningsAwardedToday++;
-			PlayerPrefs.SetString ("freeExtraEarningLastTime", DateTime.UtcNow.ToString ());
+			PlayerPrefs.SetString ("freeExtraEarningLastTime", DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
 			watchingExtraEarning = false;
 		}
 		PlayerPrefs.Save ();
 	}
 
 	void ResetDay() {
-		PlayerPrefs.SetString ("lastResetDate", DateTime.UtcNow.ToString ());
-		PlayerPrefs.SetString ("freecaseLastTime", epoch.ToString ());
+		PlayerPrefs.SetString ("lastResetDate", DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
+		PlayerPrefs.SetString ("freecaseLastTime", epoch.ToString (CultureInfo.InvariantCulture));
 		CasesAwardedToday = 0;
-		PlayerPrefs.SetString ("DoubleEarningTimer", epoch.ToString());
-		PlayerPrefs.SetString ("freeExtraEarningLastTime", epoch.ToString ());
+		PlayerPrefs.SetFloat ("DoubleEarningTimer", 0);
+		PlayerPrefs.SetString ("freeExtraEarningLastTime", epoch.ToString (CultureInfo.InvariantCulture));
 		PlayerPrefs.Save ();
 		DoubleEarningsAwardedToday = 0;
 	}
@@ -276,9 +277,9 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 		}
 
 
-		string lastExtraEarningRedeem = PlayerPrefs.GetString ("freeExtraEarningLastTime", epoch.ToString ());
+		string lastExtraEarningRedeem = PlayerPrefs.GetString ("freeExtraEarningLastTime", epoch.ToString (CultureInfo.InvariantCulture));
 
-		DateTime lastExtraEarningDate = DateTime.Parse (lastExtraEarningRedeem);
+		DateTime lastExtraEarningDate = DateTime.Parse (lastExtraEarningRedeem, CultureInfo.InvariantCulture);
 
 
 		Debug.Log ("Watch video for extra earning lastdate: " + lastExtraEarningDate.ToString ());
@@ -291,7 +292,7 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 			return;
 		}
 
-		if (lastExtraEarningDate.Hour  > DateTime.UtcNow.Hour) {
+		if ((DateTime.UtcNow - lastExtraEarningDate).TotalHours < 1) {
 			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView ("You already claimed this reward not too long ago please try again a bit later..");
 			return;
 		}
@@ -314,9 +315,9 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 
 
 
-		string lastCaseRedeem = PlayerPrefs.GetString ("freecaseLastTime", epoch.ToString ());
+		string lastCaseRedeem = PlayerPrefs.GetString ("freecaseLastTime", epoch.ToString (CultureInfo.InvariantCulture));
 
-		DateTime lastCaseDate = DateTime.Parse (lastCaseRedeem);
+		DateTime lastCaseDate = DateTime.Parse (lastCaseRedeem, CultureInfo.InvariantCulture);
 
 		Debug.Log ("Watch video for case lastdate: " + lastCaseDate.ToString ());
 		Debug.Log ("Watch video for case now: " + DateTime.UtcNow.ToString ());
@@ -330,7 +331,7 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 
 		}
 
-		if (lastCaseDate.Hour  > DateTime.UtcNow.Hour) {
+		if ((DateTime.UtcNow - lastCaseDate).TotalHours < 1) {
 			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView ("You already claimed this reward not too long ago please try again a bit later..");
 			return;
 		}

@@ -22,14 +22,14 @@ public class Icons {
 		get {
 			if (_keyIconImage == null) {
 
-				// Starts as 2x2; LoadImage resizes it to the decoded image.
-				Texture2D tex2 = new Texture2D (2, 2);
-
 				// A case without a key icon yields null and nothing is cached, so each read checks
 				// again.
 				if (this.base64KeyIcon == null) {
 					return null;
 				}
+
+				// Starts as 2x2; LoadImage resizes it to the decoded image.
+				Texture2D tex2 = new Texture2D (2, 2);
 				byte[] imgBytes = System.Convert.FromBase64String (this.base64KeyIcon);
 
 				tex2.LoadImage (imgBytes);

@@ -106,6 +106,11 @@ public class ContractManager : ZALVITIASingletonBase<ContractManager> {
 			return false;
 		}
 
+		// A trade-up takes at most maxSelectedItems, so a pick beyond them is refused.
+		if (selectedItemsCount >= maxSelectedItems) {
+			return false;
+		}
+
 		// The first pick sets the rarity and filters the inventory to it, so later picks share it.
 		if (selectedRarity != (int)skin.rarity) {
 			selectedRarity = (int)skin.rarity;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.SocialPlatforms;
 
 public class DailyRewardManager : MonoBehaviour {
@@ -58,8 +59,9 @@ public class DailyRewardManager : MonoBehaviour {
         DateTime dateZero = new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc);
 
         // With no saved date, 1970 is used so a new player qualifies at once. The string is
-        // written and read with the current culture.
-        DateTime savedDateTime = DateTime.Parse(PlayerPrefs.GetString("lastRewardDate", dateZero.ToString()));
+        // written and read with the invariant culture, so a change of the device's locale reads it
+        // the same.
+        DateTime savedDateTime = DateTime.Parse(PlayerPrefs.GetString("lastRewardDate", dateZero.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 
         //current Utc time
         if (savedDateTime.Date < DateTime.UtcNow.Date) {
@@ -67,7 +69,7 @@ public class DailyRewardManager : MonoBehaviour {
 
        
             //set the other time
-            PlayerPrefs.SetString("lastRewardDate" , DateTime.UtcNow.ToString());
+            PlayerPrefs.SetString("lastRewardDate" , DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
             PlayerPrefs.Save();
 
             return true;
@@ -80,6 +82,8 @@ public class DailyRewardManager : MonoBehaviour {
         
 		// Integer Range excludes the upper bound: 0, 1 or 2 chooses case, money or skin.
 		int randomIndex = UnityEngine.Random.Range (0, 3);
+		// A player who has reached no rank yet counts as rank 0.
+		int rankId = RankSystem.currentRank != null ? RankSystem.currentRank.rankId : 0;
 
 		switch (randomIndex) {
 		case 0:
@@ -101,7 +105,7 @@ public class DailyRewardManager : MonoBehaviour {
 		case 1:
 
 			// Money reward equals the rank id, so rank 5 gives $5.
-			int rewardMoney = RankSystem.currentRank.rankId;
+			int rewardMoney = rankId;
 
 			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (false, true, (arg1, arg2) => {
 
@@ -125,23 +129,23 @@ public class DailyRewardManager : MonoBehaviour {
 
 			// These checks run in order, so later matches override earlier ones: rank 10 to 16
 			// gives pink, 17 or more gives red.
-			if( RankSystem.currentRank.rankId < 7){
+			if( rankId < 7){
 				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.BLUE , out parentCase);
 			}
 
-			if( RankSystem.currentRank.rankId >= 7 && RankSystem.currentRank.rankId < 10 ){
+			if( rankId >= 7 && rankId < 10 ){
 				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PURPLE , out parentCase);
 			}
 
-			if (RankSystem.currentRank.rankId >= 10 && RankSystem.currentRank.rankId < 15) {
+			if (rankId >= 10 && rankId < 15) {
 				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK , out parentCase);
 			}
 
-			if (RankSystem.currentRank.rankId >= 10 && RankSystem.currentRank.rankId < 17) { // gold is disabled
+			if (rankId >= 10 && rankId < 17) { // gold is disabled
 				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK,out parentCase);
 			}
 
-			if (RankSystem.currentRank.rankId >= 17) {
+			if (rankId >= 17) {
 				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.RED , out parentCase);
 			}
 				

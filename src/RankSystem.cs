@@ -175,7 +175,7 @@ public class RankSystem : MonoBehaviour {
           string weaponName = reward.weaponType;
           weaponName = weaponName.Replace("? ",string.Empty);
           weaponName = System.Text.RegularExpressions.Regex.Replace(weaponName,@"\s+",string.Empty);
-          ItemAwardView.Instance.PresentViewController(reward.weaponType,reward);  
+          ItemAwardView.Instance.PresentViewController(weaponName,reward);  
         } else{
           ItemAwardView.Instance.PresentViewController(reward,parentCase.caseName);  
         }        

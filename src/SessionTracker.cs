@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 public class SessionTracker : MonoBehaviour {
 
   
@@ -8,9 +9,9 @@ public class SessionTracker : MonoBehaviour {
   public static int CurrentDay{
     get{
       if(_currentDay == -1){
-        // Reads the first-run date written by isFirstRun, which must be set before this runs. The
+        // Reads the first-run date written by isFirstRun; before it is written the day is 0. The
         // value is computed once per run and cached.
-        DateTime dispDate = DateTime.Parse(PlayerPrefs.GetString("fsdate"));
+        DateTime dispDate = DateTime.Parse(PlayerPrefs.GetString("fsdate", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 
         // Whole days since first run, truncated: 1.9 days gives 1.
         _currentDay = (int)(System.DateTime.UtcNow - dispDate).TotalDays;
@@ -40,7 +41,7 @@ public static bool isFirstRun{
       if(PlayerPrefs.GetInt("firstRun") == 0){
         _isFirstRun = true;
         //Ok first run, try get the fsdate!
-        PlayerPrefs.SetString("fsdate", DateTime.UtcNow .ToString()); 
+        PlayerPrefs.SetString("fsdate", DateTime.UtcNow .ToString(CultureInfo.InvariantCulture)); 
         PlayerPrefs.Save();
         
       } else {

@@ -36,7 +36,7 @@ public class StoreInfoUpdater : MonoBehaviour {
           descriptionLabel.text = product.metadata.localizedDescription;
 
           if(priceLabel != null)
-          priceLabel.text = product.metadata.localizedPrice.ToString("C");
+          priceLabel.text = product.metadata.localizedPriceString;
         }
       }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -21,6 +22,10 @@ public class AdTests {
         Play.Click("Inventory/CasesTab");
         Assert.Contains("> Inventory/caseContent/CaseIcon(Clone)/Open", Play.Screen);
         Assert.Contains(won, Play.Screen);
+
+        Play.Click("MainMenu/FreeCaseVideo");
+        Assert.Contains("You already claimed this reward not too long ago", Play.Screen);
+        Assert.Equal(1, Ads.CasesAwardedToday);
     }
 
     [Fact]
@@ -54,6 +59,13 @@ public class AdTests {
         Play.Click("MainMenu/DoubleEarningsVideo");
         Assert.Contains("check back tomorrow for more double earning rewards!", Play.Screen);
         Assert.DoesNotContain("[Award]", Play.Screen);
+
+        var lastMonthsEnd = DateTime.UtcNow.AddDays(-DateTime.UtcNow.Day);
+        PlayerPrefs.SetString("lastResetDate", lastMonthsEnd.ToString(CultureInfo.InvariantCulture));
+        Play.RestartSameDay();
+        Assert.Equal(0, Ads.CasesAwardedToday);
+        Play.Click("MainMenu/FreeCaseVideo");
+        Assert.Contains("[Award]", Play.Screen);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -49,7 +50,7 @@ static class Play {
     /// A new start later the same day, its daily reward already taken.
     /// </summary>
     public static void RestartSameDay() {
-        PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.ToString());
+        PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
         Restart();
     }
 

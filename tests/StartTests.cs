@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -25,11 +26,24 @@ public class StartTests {
 
     [Fact]
     public void LaterDayGivesTheDailyRewardOnAccept() {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
         Play.StartPlaying();
+        for (int day = 0; day < 5; day++) {
+            PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.AddDays(-1).ToString(CultureInfo.InvariantCulture));
+            Play.Restart();
+            Assert.Contains("Your Daily Reward", Play.Screen);
+        }
         PlayerPrefs.SetInt("currentRank", 1);
-        PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.AddDays(-1).ToString());
+        PlayerPrefs.SetString("lastRewardDate", new DateTime(2026, 1, 20).ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
-        Play.Restart();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try {
+            Play.Restart();
+        }
+        finally {
+            CultureInfo.CurrentCulture = culture;
+        }
         var offer = Play.Screen;
         Assert.Contains("Your Daily Reward", offer);
         Assert.DoesNotContain("Thank you for downloading", offer);

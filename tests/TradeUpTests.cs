@@ -43,6 +43,10 @@ public class TradeUpTests {
             Assert.All(Icons("skinContent"), p => Assert.Equal(ItemData.ITEMRARITY.BLUE, ItemOf(p).rarity));
         }
         Assert.Equal(12, Icons("skinContent").Length);
+        var eleventh = Icons("skinContent").First(p => !Player.Find(p).GetComponent<SkinIcon>().selectedImage.enabled);
+        Play.Click(eleventh);
+        Assert.False(Player.Find(eleventh).GetComponent<SkinIcon>().selectedImage.enabled);
+        Assert.Contains("10 / 10", Play.Screen);
         Play.Click("Inventory/TradeUp");
         Play.Press("Cancel");
         Assert.DoesNotContain("[Tradeup]", Play.Screen);
