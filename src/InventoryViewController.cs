@@ -168,29 +168,29 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
                         // parentContainerName.
                         itemData = Inventory.Souvenirs[ls.parentContainerName].Blue
                             .Find(x => x.skinName == ls.skinName);
-                        // The entry comes from the shared Inventory catalog, so setting
-                        // dataFullPath changes that shared object.
+                        // The entry is a copy of the Inventory catalog's item, so setting
+                        // dataFullPath leaves the catalog as it is.
                         itemData.dataFullPath = ls.dataFullPath;
 
                         break;
                     case ItemData.ITEMRARITY.PURPLE:
                         itemData = Inventory.Souvenirs[ls.parentContainerName].Purple
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.PINK:
                         itemData = Inventory.Souvenirs[ls.parentContainerName].Pink
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.RED:
                         itemData = Inventory.Souvenirs[ls.parentContainerName].Red
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.GOLD:
                         itemData = Inventory.Souvenirs[ls.parentContainerName].Gold
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     default:
@@ -295,28 +295,28 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
                 {
                     case ItemData.ITEMRARITY.BLUE:
                         itemData = Inventory.Stickers[ls.parentContainerName].Blue
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
 
                         break;
                     case ItemData.ITEMRARITY.PURPLE:
                         itemData = Inventory.Stickers[ls.parentContainerName].Purple
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.PINK:
                         itemData = Inventory.Stickers[ls.parentContainerName].Pink
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.RED:
                         itemData = Inventory.Stickers[ls.parentContainerName].Red
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.GOLD:
                         itemData = Inventory.Stickers[ls.parentContainerName].Gold
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         itemData.dataFullPath = ls.dataFullPath;
                         break;
                     default:
@@ -369,7 +369,7 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
                 // the key saved when the knife was awarded.
                 if (ls.isKnife)
                 {
-                    var itemData = Inventory.Knives[ls.parentContainerName].Find(x => x.skinName == ls.skinName);
+                    var itemData = Inventory.Knives[ls.parentContainerName].Find(x => x.skinName == ls.skinName).Copy();
                     itemData.dataFullPath = ls.dataFullPath;
                     localSkins.Add(itemData);
                     continue;
@@ -379,24 +379,24 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
                 switch (ls.rarity)
                 {
                     case ItemData.ITEMRARITY.BLUE:
-                        data = Inventory.Cases[ls.parentContainerName].Blue.Find(x => x.skinName == ls.skinName);
+                        data = Inventory.Cases[ls.parentContainerName].Blue.Find(x => x.skinName == ls.skinName).Copy();
                         data.dataFullPath = ls.dataFullPath;
 
                         break;
                     case ItemData.ITEMRARITY.PURPLE:
-                        data = Inventory.Cases[ls.parentContainerName].Purple.Find(x => x.skinName == ls.skinName);
+                        data = Inventory.Cases[ls.parentContainerName].Purple.Find(x => x.skinName == ls.skinName).Copy();
                         data.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.PINK:
-                        data = Inventory.Cases[ls.parentContainerName].Pink.Find(x => x.skinName == ls.skinName);
+                        data = Inventory.Cases[ls.parentContainerName].Pink.Find(x => x.skinName == ls.skinName).Copy();
                         data.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.RED:
-                        data = Inventory.Cases[ls.parentContainerName].Red.Find(x => x.skinName == ls.skinName);
+                        data = Inventory.Cases[ls.parentContainerName].Red.Find(x => x.skinName == ls.skinName).Copy();
                         data.dataFullPath = ls.dataFullPath;
                         break;
                     case ItemData.ITEMRARITY.GOLD:
-                        data = Inventory.Cases[ls.parentContainerName].Gold.Find(x => x.skinName == ls.skinName);
+                        data = Inventory.Cases[ls.parentContainerName].Gold.Find(x => x.skinName == ls.skinName).Copy();
                         data.dataFullPath = ls.dataFullPath;
                         break;
                     default:

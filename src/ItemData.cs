@@ -36,6 +36,13 @@ public class ItemData {
             return _image;
         }
     }
+
+    /// <summary>
+    /// A copy for one saved record, so each record keeps its own dataFullPath and the catalogue stays as it is.
+    /// </summary>
+    public ItemData Copy() {
+        return (ItemData)MemberwiseClone();
+    }
 }
 
 public class KnifeData : ItemData {

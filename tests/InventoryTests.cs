@@ -80,8 +80,13 @@ public class InventoryTests {
         var skin = Inventory.Cases["Alpha Case"].Red[0];
         var sticker = Inventory.Stickers["Sticker Capsule"].Blue[0];
         var souvenir = Inventory.Souvenirs["Souvenir Package"].Pink[0];
-        award.PresentViewController(skin, "Alpha Case");
-        award.CloseViewController(false);
+        var twin = skin.Copy();
+        twin.weaponType = "Twin";
+        Inventory.Cases["Alpha Case"].Red.Add(twin);
+        foreach (var won in new[] { skin, twin }) {
+            award.PresentViewController(won, "Alpha Case");
+            award.CloseViewController(false);
+        }
         award.PresentViewController(sticker, "Sticker Capsule", CaseOpeningViewController.CaseType.Sticker);
         award.CloseViewController(false);
         award.PresentViewController(souvenir, "Souvenir Package", CaseOpeningViewController.CaseType.Souvenir);
@@ -99,8 +104,12 @@ public class InventoryTests {
         Play.Click("Inventory/SkinsTab");
         Play.Click(Play.Button("/Sell"));
         Play.Press("Sell");
-        Assert.Equal(10f + skin.skinPrice, DataHolder.Money, 3);
-        Assert.Empty(Play.Records("Skins"));
+        Play.Press("Ok");
+        Play.Click("Award/Close");
+        Play.Click(Play.Button("/Sell"));
+        Play.Press("Sell");
+        Assert.Equal(10f + 2 * skin.skinPrice, DataHolder.Money, 3);
+        Assert.Single(Play.Records("Skins"));
 
         WinCase("Alpha Case");
         Play.Click("Inventory/CasesTab");
