@@ -168,8 +168,7 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
     }
 
     public virtual void PresentViewController(bool withAnimation, Action finishedCallback) {
-        int prensent = FMGUIManager.CanPresentViewControllers ? 0 : 1;
-        if (prensent == 1) {
+        if (!FMGUIManager.CanPresentViewControllers) {
             Debug.LogWarning("--- WARNING! -- You are trying to present a viewcontroller but CanPresentViewControllers is set to false.\n" + "Please check if this behaviour is desired, if not then set it to true in FMGUIManager! ");
             return;
 

@@ -27,18 +27,18 @@ public class StartTests {
     [Fact]
     public void LaterDayGivesTheDailyRewardOnAccept() {
         var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("en-US");
-        Play.StartPlaying();
-        for (int day = 0; day < 5; day++) {
-            PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.AddDays(-1).ToString(CultureInfo.InvariantCulture));
-            Play.Restart();
-            Assert.Contains("Your Daily Reward", Play.Screen);
-        }
-        PlayerPrefs.SetInt("currentRank", 1);
-        PlayerPrefs.SetString("lastRewardDate", new DateTime(2026, 1, 20).ToString(CultureInfo.InvariantCulture));
-        PlayerPrefs.Save();
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Play.StartPlaying();
+            for (int day = 0; day < 5; day++) {
+                PlayerPrefs.SetString("lastRewardDate", DateTime.UtcNow.AddDays(-1).ToString(CultureInfo.InvariantCulture));
+                Play.Restart();
+                Assert.Contains("Your Daily Reward", Play.Screen);
+            }
+            PlayerPrefs.SetInt("currentRank", 1);
+            PlayerPrefs.SetString("lastRewardDate", new DateTime(2026, 1, 20).ToString(CultureInfo.InvariantCulture));
+            PlayerPrefs.Save();
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             Play.Restart();
         }
         finally {

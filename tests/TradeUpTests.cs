@@ -15,6 +15,10 @@ public class TradeUpTests {
         return Player.Find(path).GetComponent<SkinIcon>().itemData;
     }
 
+    static bool Selected(string path) {
+        return Player.Find(path).GetComponent<SkinIcon>().selectedImage.enabled;
+    }
+
     [Fact]
     public void TenSkinsOfOneRarityTradeUpForOneOfTheNext() {
         Play.StartPlaying();
@@ -38,14 +42,14 @@ public class TradeUpTests {
         Assert.Contains("0 / 10", Play.Screen);
 
         for (int n = 1; n <= 10; n++) {
-            Play.Click(Icons("skinContent").First(p => ItemOf(p).rarity == ItemData.ITEMRARITY.BLUE && !Player.Find(p).GetComponent<SkinIcon>().selectedImage.enabled));
+            Play.Click(Icons("skinContent").First(p => ItemOf(p).rarity == ItemData.ITEMRARITY.BLUE && !Selected(p)));
             Assert.Contains(n + " / 10", Play.Screen);
             Assert.All(Icons("skinContent"), p => Assert.Equal(ItemData.ITEMRARITY.BLUE, ItemOf(p).rarity));
         }
         Assert.Equal(12, Icons("skinContent").Length);
-        var eleventh = Icons("skinContent").First(p => !Player.Find(p).GetComponent<SkinIcon>().selectedImage.enabled);
+        var eleventh = Icons("skinContent").First(p => !Selected(p));
         Play.Click(eleventh);
-        Assert.False(Player.Find(eleventh).GetComponent<SkinIcon>().selectedImage.enabled);
+        Assert.False(Selected(eleventh));
         Assert.Contains("10 / 10", Play.Screen);
         Play.Click("Inventory/TradeUp");
         Play.Press("Cancel");
