@@ -163,11 +163,11 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
                 switch (ls.rarity)
                 {
                     case ItemData.ITEMRARITY.BLUE:
-                        // Find returns null when no catalog entry has this skinName, and the next
-                        // line would then throw; the dictionary indexer also throws on an unknown
+                        // Find returns null when no catalog entry has this skinName, and Copy
+                        // would then throw; the dictionary indexer also throws on an unknown
                         // parentContainerName.
                         itemData = Inventory.Souvenirs[ls.parentContainerName].Blue
-                            .Find(x => x.skinName == ls.skinName);
+                            .Find(x => x.skinName == ls.skinName).Copy();
                         // The entry is a copy of the Inventory catalog's item, so setting
                         // dataFullPath leaves the catalog as it is.
                         itemData.dataFullPath = ls.dataFullPath;

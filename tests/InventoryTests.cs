@@ -79,18 +79,23 @@ public class InventoryTests {
         var award = ZALVITIASingletonBase<ItemAwardView>.Instance;
         var skin = Inventory.Cases["Alpha Case"].Red[0];
         var sticker = Inventory.Stickers["Sticker Capsule"].Blue[0];
-        var souvenir = Inventory.Souvenirs["Souvenir Package"].Pink[0];
+        var souvenir = Inventory.Souvenirs["Souvenir Package"].Blue[0];
         var twin = skin.Copy();
         twin.weaponType = "Twin";
         Inventory.Cases["Alpha Case"].Red.Add(twin);
+        var souvenirTwin = souvenir.Copy();
+        souvenirTwin.weaponType = "Twin";
+        Inventory.Souvenirs["Souvenir Package"].Blue.Add(souvenirTwin);
         foreach (var won in new[] { skin, twin }) {
             award.PresentViewController(won, "Alpha Case");
             award.CloseViewController(false);
         }
         award.PresentViewController(sticker, "Sticker Capsule", CaseOpeningViewController.CaseType.Sticker);
         award.CloseViewController(false);
-        award.PresentViewController(souvenir, "Souvenir Package", CaseOpeningViewController.CaseType.Souvenir);
-        award.CloseViewController(false);
+        foreach (var won in new[] { souvenir, souvenirTwin }) {
+            award.PresentViewController(won, "Souvenir Package", CaseOpeningViewController.CaseType.Souvenir);
+            award.CloseViewController(false);
+        }
         Play.Click("Toolbar/Background/Main");
         Play.Click("Toolbar/Background/Inventory");
         Assert.Contains(skin.skinName, Play.Screen);
@@ -110,6 +115,12 @@ public class InventoryTests {
         Play.Press("Sell");
         Assert.Equal(10f + 2 * skin.skinPrice, DataHolder.Money, 3);
         Assert.Single(Play.Records("Skins"));
+        Play.Click("Inventory/SouvenirsTab");
+        Play.Click(Play.Button("/Sell"));
+        Play.Press("Sell");
+        Play.Click(Play.Button("/Sell"));
+        Play.Press("Sell");
+        Assert.Empty(Play.Records("Souvenirs"));
 
         WinCase("Alpha Case");
         Play.Click("Inventory/CasesTab");
