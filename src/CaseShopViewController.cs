@@ -62,14 +62,13 @@ public class CaseShopViewController : FMGUIViewController<CaseShopViewController
     {
         int extraButtons = 0;
         // If neither is unlocked, the shop offers to open the store and sets the switch back to
-        // the regular tab. The alert closes first, so the toolbar takes presses again; button index 1
-        // is "Shop", and choosing it sends a submit event to the toolbar's shop button.
+        // the regular tab. Button index 1 is "Shop", and choosing it sends a submit event to the
+        // toolbar's shop button.
         if(!DataHolder.IsSouvenirUnlocked && !DataHolder.IsStickerUnlocked)
         {
             string message = "You need to unlock souvenirs or stickers first, press the Shop button to unlock them";
             ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((UnityEngine.UI.Button arg1, int arg2) =>
             {
-                ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController(false);
                 if (arg2 == 1)
                 {
 
