@@ -11,7 +11,7 @@ public class CaseCollectionView : MonoBehaviour {
 
 		int count = 0;
 		for (int i = 0; i < defaultCase.Blue.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Blue[i];
@@ -22,7 +22,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Purple.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Purple[i];
@@ -33,7 +33,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Pink.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Pink[i];
@@ -44,7 +44,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Red.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Red[i];
@@ -55,7 +55,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Gold.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Gold[i];
@@ -79,7 +79,7 @@ public class CaseCollectionView : MonoBehaviour {
 		
 		int count = 0;
 		for (int i = 0; i < defaultCase.Blue.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Blue[i];
@@ -90,7 +90,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Purple.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Purple[i];
@@ -101,7 +101,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Pink.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Pink[i];
@@ -112,7 +112,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Red.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Red[i];
@@ -123,7 +123,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Gold.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Gold[i];
@@ -156,7 +156,7 @@ public class CaseCollectionView : MonoBehaviour {
 		
 		int count = 0;
 		for (int i = 0; i < defaultCase.Blue.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Blue[i];
@@ -167,7 +167,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Purple.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Purple[i];
@@ -178,7 +178,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Pink.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Pink[i];
@@ -189,7 +189,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Red.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Red[i];
@@ -200,7 +200,7 @@ public class CaseCollectionView : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < defaultCase.Gold.Count; i++) {
-			ItemIcon iicon = Instantiate(itemiconPrefab) as ItemIcon;
+			ItemIcon iicon = Instantiate(itemiconPrefab);
 			iicon.transform.SetParent(contentContainer,false);
 			
 			ItemData data = defaultCase.Gold[i];

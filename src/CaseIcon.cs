@@ -24,7 +24,7 @@ public class CaseIcon : MonoBehaviour {
 		casePriceLabel.text = "Sell for : $" + caseData.casePrice;
 
 		itemImage.sprite = Sprite.Create (caseData.icons.CaseIconImage,
-			new Rect (0, 0, (float)caseData.icons.CaseIconImage.width, (float)caseData.icons.CaseIconImage.height), Vector2.one / 2);
+			new Rect (0, 0, caseData.icons.CaseIconImage.width, caseData.icons.CaseIconImage.height), Vector2.one / 2);
 
 		this.caseData = caseData;
 	}

@@ -17,7 +17,7 @@ public class CaseShopButton : MonoBehaviour {
 		cdata = data;
 
 		caseImage.sprite = Sprite.Create (data.icons.CaseIconImage,
-			new Rect (0, 0, (float)data.icons.CaseIconImage.width, (float)data.icons.CaseIconImage.height), Vector2.one / 2);
+			new Rect (0, 0, data.icons.CaseIconImage.width, data.icons.CaseIconImage.height), Vector2.one / 2);
 
 		nameLabel.text = data.caseName;
 
@@ -31,15 +31,15 @@ public class CaseShopButton : MonoBehaviour {
 
 		// Spending is tracked as case price plus key price, not the shown rounded price, and no
 		// money is deducted here.
-		DataHolder.AllMoneySpent += (float)cdata.casePrice;
-		DataHolder.AllMoneySpent += (float)cdata.keyPrice;
+		DataHolder.AllMoneySpent += cdata.casePrice;
+		DataHolder.AllMoneySpent += cdata.keyPrice;
 
 		ZALVITIASingletonBase<CaseOpeningViewController>.Instance.PresentViewController (cdata, CaseOpeningViewController.CaseType.Sticker);
 	}
 
 	public void BuySouvenir(){
-		DataHolder.AllMoneySpent += (float)cdata.casePrice;
-		DataHolder.AllMoneySpent += (float)cdata.keyPrice;
+		DataHolder.AllMoneySpent += cdata.casePrice;
+		DataHolder.AllMoneySpent += cdata.keyPrice;
 		ZALVITIASingletonBase<CaseOpeningViewController>.Instance.PresentViewController(cdata, CaseOpeningViewController.CaseType.Souvenir);
 	}
 
@@ -47,8 +47,8 @@ public class CaseShopButton : MonoBehaviour {
 	/// Opens the case without a case type, unlike the sticker and souvenir buttons.
 	/// </summary>
 	public void BuyCase(){
-		DataHolder.AllMoneySpent += (float)cdata.casePrice;
-		DataHolder.AllMoneySpent += (float)cdata.keyPrice;
+		DataHolder.AllMoneySpent += cdata.casePrice;
+		DataHolder.AllMoneySpent += cdata.keyPrice;
 		ZALVITIASingletonBase<CaseOpeningViewController>.Instance.PresentViewController(cdata);
 	}
 }

@@ -43,7 +43,7 @@ public class StoreViewController : FMGUIViewController<StoreViewController>  {
 		print ("@InitStoreItems " + iStore.products.all.Length);
 		for (int i = 0; i < iStore.products.all.Length; i++) {
 			Product p = iStore.products.all [i];
-			StoreButton _instantiad = Instantiate (storeBtnPrefab) as StoreButton;
+			StoreButton _instantiad = Instantiate (storeBtnPrefab);
 			_instantiad.transform.SetParent (contentT, false);
 			_instantiad.InitButton(p);
 		}

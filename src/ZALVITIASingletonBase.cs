@@ -34,7 +34,7 @@ public abstract class ZALVITIASingletonBase<T> : MonoBehaviour where T : ZALVITI
 
       lock(_lock) {
         if (_instance == null) {
-          T parentInstance = GameObject.FindObjectOfType<T>() as T;
+          T parentInstance = GameObject.FindObjectOfType<T>();
           if (parentInstance == null) {
             // new T() on a MonoBehaviour only gives an object to call loadPrefab on; the real
             // instance is the one loadPrefab assigns.
