@@ -209,9 +209,9 @@ public class AdManager : ZALVITIASingletonBase<AdManager> {
 		string lastResetDate = PlayerPrefs.GetString ("lastResetDate",epoch.ToString(CultureInfo.InvariantCulture));
 
 
-		DateTime lastDoubleEarningDate = DateTime.Parse (lastResetDate, CultureInfo.InvariantCulture);
+		DateTime lastResetDay = DateTime.Parse (lastResetDate, CultureInfo.InvariantCulture);
 
-		if (lastDoubleEarningDate.Date < DateTime.UtcNow.Date) {
+		if (lastResetDay.Date < DateTime.UtcNow.Date) {
 			Debug.Log ("@AdManager: Reset Day");
 			ResetDay ();
 		}

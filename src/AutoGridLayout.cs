@@ -41,33 +41,33 @@ using UnityEditor;
       base.CalculateLayoutInputHorizontal();
 
 
-      float cloumnLenth = -1;
-      float rowLenth = -1;
+      float columnLength = -1;
+      float rowLength = -1;
 
       if (m_IsColumn)
       {
-        cloumnLenth = m_Column;
-        if (cloumnLenth <= 0f)
+        columnLength = m_Column;
+        if (columnLength <= 0f)
         {
-          cloumnLenth = 1;
+          columnLength = 1;
         }
-        rowLenth = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / cloumnLenth));
+        rowLength = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / columnLength));
       }
       else
       {
 
-        rowLenth = m_Row;
-        if (rowLenth <= 0f)
+        rowLength = m_Row;
+        if (rowLength <= 0f)
         {
-          rowLenth = 1;
+          rowLength = 1;
         }
-        cloumnLenth = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / rowLenth));
+        columnLength = Mathf.Max(1, Mathf.CeilToInt(transform.childCount / rowLength));
       }
 
-      float height = rectTransform.rect.height - (rowLenth - 1) * spacing.y - (padding.top + padding.bottom);
-      float width = rectTransform.rect.width - (cloumnLenth - 1) * spacing.x - (padding.right + padding.left);
+      float height = rectTransform.rect.height - (rowLength - 1) * spacing.y - (padding.top + padding.bottom);
+      float width = rectTransform.rect.width - (columnLength - 1) * spacing.x - (padding.right + padding.left);
       
-      Vector2 cellSize = new Vector2(width / cloumnLenth, height / rowLenth);
+      Vector2 cellSize = new Vector2(width / columnLength, height / rowLength);
 
       this.cellSize = cellSize;
     }

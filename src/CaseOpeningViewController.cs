@@ -243,30 +243,30 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
         // The prize is the item the reel stopped on, not a separate roll.
         ItemData data = indicator.GetCurrentItemData();
         Debug.Log("ScrollingFinished item found: " + data.weaponType + " " + data.skinName + " Rarity: " + data.rarity.ToString());
-        string mess = null;
+        string rarityName = null;
         switch (data.rarity)
         {
             case ItemData.ITEMRARITY.BLUE:
-                mess = "Mil-Spec";
+                rarityName = "Mil-Spec";
                 break;
             case ItemData.ITEMRARITY.PURPLE:
-                mess = "Restricted";
+                rarityName = "Restricted";
                 break;
             case ItemData.ITEMRARITY.PINK:
-                mess = "Classified";
+                rarityName = "Classified";
                 break;
             case ItemData.ITEMRARITY.RED:
-                mess = "Covert";
+                rarityName = "Covert";
                 break;
             case ItemData.ITEMRARITY.GOLD:
-                mess = "Exceedingly Rare";
+                rarityName = "Exceedingly Rare";
                 break;
             default:
-                mess = "Unspecified";
+                rarityName = "Unspecified";
                 break;
         }
-        var hastypedata = false;
-        string gold_name = null;
+        var isKnife = false;
+        string knifeTypeName = null;
 
         // A gold item with no skin name stands for any knife, so a random knife is drawn. Its
         // weapon type, with "? " and all whitespace removed, becomes the name passed to the award
@@ -274,16 +274,16 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
         if (data.rarity == ItemData.ITEMRARITY.GOLD && string.IsNullOrEmpty(data.skinName))
         {
             data = Inventory.GetRandomKnife();
-            gold_name = data.weaponType.Replace("? ", string.Empty);
-            gold_name = System.Text.RegularExpressions.Regex.Replace(gold_name, @"\s+", "");
-            hastypedata = true;
+            knifeTypeName = data.weaponType.Replace("? ", string.Empty);
+            knifeTypeName = System.Text.RegularExpressions.Regex.Replace(knifeTypeName, @"\s+", "");
+            isKnife = true;
         }
         else if (data.rarity == ItemData.ITEMRARITY.GOLD)
         {
             // A gold item that has a skin name chooses a knife family. Spaces are removed so the
             // name matches the Inventory.Knives key. A missing key throws KeyNotFoundException.
             data.skinName = data.skinName.Replace(" ", string.Empty);
-            gold_name = data.skinName;
+            knifeTypeName = data.skinName;
             var knife = Inventory.Knives[data.skinName];
             data = knife[UnityEngine.Random.Range(0, knife.Count)];
             if (data.weaponType.Contains("?"))
@@ -291,7 +291,7 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
                 data.weaponType = data.weaponType.Replace("?", "*");
             }
             Debug.Log("Inside item: " + data.weaponType + " " + data.skinName + " Rarity: " + data.rarity.ToString());
-            hastypedata = true;
+            isKnife = true;
         }
         
         // The handler removes itself when the award view closes, so each opening is counted once and
@@ -304,15 +304,15 @@ public class CaseOpeningViewController : FMGUIViewController<CaseOpeningViewCont
             ZALVITIASingletonBase<AdManager>.Instance.CasesOpened++;
             ResetScreen();
         };
-        if (!hastypedata)
+        if (!isKnife)
         {
             ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(data, currentCase.caseName, casetype);
             Debug.Log("Not Gold item: " + data.weaponType +"currentCase name: "+currentCase.caseName);
         }
         else
         {
-            ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(gold_name, data);
-            Debug.Log("Was Gold item : " + data.weaponType +"knifetype: "+ gold_name);
+            ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(knifeTypeName, data);
+            Debug.Log("Was Gold item : " + data.weaponType +"knifetype: "+ knifeTypeName);
         }
         ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += awardClosed;
 

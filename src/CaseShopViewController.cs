@@ -85,17 +85,17 @@ public class CaseShopViewController : FMGUIViewController<CaseShopViewController
         if (DataHolder.IsStickerUnlocked)
             foreach (var item in Inventory.Stickers)
             {
-                var test = Instantiate<CaseShopButton>(caseShopBtnStickerPref);
-                test.InitWithData(item.Value);
-                test.transform.SetParent(content, false);
+                var button = Instantiate<CaseShopButton>(caseShopBtnStickerPref);
+                button.InitWithData(item.Value);
+                button.transform.SetParent(content, false);
             }
         //only souvenirs
         if (DataHolder.IsSouvenirUnlocked)
             foreach (var item in Inventory.Souvenirs)
             {
-                var test = Instantiate<CaseShopButton>(caseShopBtnSouvenirPref);
-                test.InitWithData(item.Value);
-                test.transform.SetParent(content, false);
+                var button = Instantiate<CaseShopButton>(caseShopBtnSouvenirPref);
+                button.InitWithData(item.Value);
+                button.transform.SetParent(content, false);
             }
 
         // The height counts both collections even when only one of them is unlocked, and it uses
@@ -109,9 +109,9 @@ public class CaseShopViewController : FMGUIViewController<CaseShopViewController
         Debug.LogWarning("filtering regular cases , count: "+Inventory.Cases.Count);
         foreach (var item in Inventory.Cases)
         {
-            var test = Instantiate<CaseShopButton>(caseShopBtnPrefab);
-            test.InitWithData(item.Value);
-            test.transform.SetParent(content, false);
+            var button = Instantiate<CaseShopButton>(caseShopBtnPrefab);
+            button.InitWithData(item.Value);
+            button.transform.SetParent(content, false);
         }
         // Three buttons per row and 300 units per row, a partial last row counted: with 7 cases,
         // (7+2)/3 = 3, so the height is 900 and the seventh button lies inside it.

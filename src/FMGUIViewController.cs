@@ -259,7 +259,7 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
             // callback runs before that.
             DOTween.Kill(this.ParentUIElement);
             if (CloseOtherActiveViewControllers && isActiveAndEnabled) {
-                StartCoroutine(closevc(false));
+                StartCoroutine(SetViewStateNextFrame(false));
             }
             else {
                 SetViewState(false);
@@ -272,10 +272,10 @@ public class FMGUIViewController<T> : ZALVITIASingletonBase<T> , IViewController
         AddOrRemoveSubview(this as T);
     }
 
-    IEnumerator closevc(bool e) {
+    IEnumerator SetViewStateNextFrame(bool enabled) {
         // Waits one frame before applying the state.
         yield return null;
-        SetViewState(e);
+        SetViewState(enabled);
     }
 
     public void SetSortOrder(int sortOrder) {

@@ -47,14 +47,14 @@ public class ORUISwitch : MonoBehaviour {
 	}
 	RectTransform _rt;
 	public void OnDrag(BaseEventData eventData){
-		Vector2 yourLocalPos;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle( _rt, Input.mousePosition, Camera.main, out yourLocalPos );
+		Vector2 localPos;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle( _rt, Input.mousePosition, Camera.main, out localPos );
 		// Keeps the knob inside the box spanned by startPos and endPos, with startPos as the lower
 		// corner on each axis.
-		yourLocalPos.x = Mathf.Clamp(yourLocalPos.x,startPos.x,endPos.x);
-		yourLocalPos.y = Mathf.Clamp(yourLocalPos.y,startPos.y,endPos.y);
-		Debug.Log("localpos: " + yourLocalPos);
-		switchBtn.anchoredPosition = yourLocalPos;
+		localPos.x = Mathf.Clamp(localPos.x,startPos.x,endPos.x);
+		localPos.y = Mathf.Clamp(localPos.y,startPos.y,endPos.y);
+		Debug.Log("localpos: " + localPos);
+		switchBtn.anchoredPosition = localPos;
 	}
 
 	public void SetSwitchState(int state){

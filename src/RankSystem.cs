@@ -50,7 +50,7 @@ public class RankSystem : MonoBehaviour {
       
       // The check compares only the cases opened against casesOpenedRequirement; money just
       // triggers it.
-      CheckForRankUprade();
+      CheckForRankUpgrade();
     }
   }
   public static int ClickCount{
@@ -79,7 +79,7 @@ public class RankSystem : MonoBehaviour {
       PlayerPrefs.SetInt("CaseOpened",_caseOpened); 
       PlayerPrefs.Save(); 
       
-      CheckForRankUprade();
+      CheckForRankUpgrade();
     }
   }
 
@@ -190,7 +190,7 @@ public class RankSystem : MonoBehaviour {
 
   }
 
-  static void CheckForRankUprade(){
+  static void CheckForRankUpgrade(){
     // Each call upgrades at most one rank, even if the case count already covers several.
     if(NextRank != null && CaseOpened >= NextRank.casesOpenedRequirement){
       UpgradeRank();

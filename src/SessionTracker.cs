@@ -11,10 +11,10 @@ public class SessionTracker : MonoBehaviour {
       if(_currentDay == -1){
         // Reads the first-run date written by isFirstRun; before it is written the day is 0. The
         // value is computed once per run and cached.
-        DateTime dispDate = DateTime.Parse(PlayerPrefs.GetString("fsdate", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+        DateTime firstRunDate = DateTime.Parse(PlayerPrefs.GetString("fsdate", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 
         // Whole days since first run, truncated: 1.9 days gives 1.
-        _currentDay = (int)(System.DateTime.UtcNow - dispDate).TotalDays;
+        _currentDay = (int)(System.DateTime.UtcNow - firstRunDate).TotalDays;
         
       }
       return _currentDay;

@@ -38,8 +38,8 @@ public class ShopViewController : FMGUIViewController<ShopViewController>
                 DataHolder.isAllUnlockPurchased = true;
                 DataHolder.IsSouvenirUnlocked = true;
                 DataHolder.IsStickerUnlocked = true;
-                string unlockAllSucceffulMsg ="Thank you for your purchase ! You Sucessfully unlocked Souvenir Cases, Sticker Capsules and removed all ads !";
-                ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(unlockAllSucceffulMsg, "OK",
+                string unlockAllSuccessfulMsg ="Thank you for your purchase ! You Sucessfully unlocked Souvenir Cases, Sticker Capsules and removed all ads !";
+                ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(unlockAllSuccessfulMsg, "OK",
                     "Successful Purchase");
                 DataHolder.CanShowAds = false;
                 break;

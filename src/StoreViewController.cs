@@ -43,9 +43,9 @@ public class StoreViewController : FMGUIViewController<StoreViewController>  {
 		print ("@InitStoreItems " + iStore.products.all.Length);
 		for (int i = 0; i < iStore.products.all.Length; i++) {
 			Product p = iStore.products.all [i];
-			StoreButton _instantiad = Instantiate (storeBtnPrefab);
-			_instantiad.transform.SetParent (contentT, false);
-			_instantiad.InitButton(p);
+			StoreButton storeButton = Instantiate (storeBtnPrefab);
+			storeButton.transform.SetParent (contentT, false);
+			storeButton.InitButton(p);
 		}
 		restoreBtn.transform.SetAsLastSibling ();
 

@@ -130,9 +130,9 @@ public class ZALVITIAJsonParser<T> {
             if (settingsType.Contains(ReserializeSettings.AddDigitsToFileName)) {
                 // Two-digit suffix for the first ten: x = 3 gives "03", x = 12 gives "12", so
                 // names sort correctly up to 99 assets.
-                var suffix2 = x >= 10? x.ToString() : string.Format("{0}" + x, 0);
+                var suffix = x >= 10? x.ToString() : string.Format("{0}" + x, 0);
                 ORJsonSerializer<T> reSerializer = new ORJsonSerializer<T>();
-                reSerializer.SerializeData(path + "_" + suffix2, FolderName, parsedItem, false, true, encrypted);
+                reSerializer.SerializeData(path + "_" + suffix, FolderName, parsedItem, false, true, encrypted);
             }
             else {
                 ORJsonSerializer<T> reSerializer = new ORJsonSerializer<T>();
