@@ -6,8 +6,7 @@ public class CaseCollectionView : MonoBehaviour {
 	
 	public void LoadStickerItems(string caseName) {
 
-		Sticker defaultCase;
-		defaultCase = Inventory.Stickers [caseName];
+		Sticker defaultCase = Inventory.Stickers [caseName];
 
 		int count = 0;
 		for (int i = 0; i < defaultCase.Blue.Count; i++) {
@@ -74,8 +73,7 @@ public class CaseCollectionView : MonoBehaviour {
 	}
 	public void LoadSouvenirItems(string caseName) {
 		
-		SouvenirCase defaultCase;
-		defaultCase = Inventory.Souvenirs [caseName];
+		SouvenirCase defaultCase = Inventory.Souvenirs [caseName];
 		
 		int count = 0;
 		for (int i = 0; i < defaultCase.Blue.Count; i++) {

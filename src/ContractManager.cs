@@ -35,12 +35,12 @@ public class ContractManager : ZALVITIASingletonBase<ContractManager> {
 	
 		set{
 
-			// The count stays within 0 to 10 even if selection keeps going; the button appears
-			// only at exactly 10.
-			_selectedItemsCount = Mathf.Clamp ( value,0 , 10);
+			// The count stays within 0 to maxSelectedItems even if selection keeps going; the
+			// button appears only at exactly maxSelectedItems.
+			_selectedItemsCount = Mathf.Clamp ( value,0 , maxSelectedItems);
 			tradeUpCounter.text = _selectedItemsCount + " / " + maxSelectedItems;
 
-			if (_selectedItemsCount == 10) {
+			if (_selectedItemsCount == maxSelectedItems) {
 				//show trade up button
 				EnableTradeup();
 			} else if(isTradeUpEnabled){
@@ -84,7 +84,7 @@ public class ContractManager : ZALVITIASingletonBase<ContractManager> {
         ItemData.ITEMRARITY awardRarity = (ItemData.ITEMRARITY)(selectedRarity + 1);
 
 
-		Case parentItemCase = new Case ();
+		Case parentItemCase;
 		ItemData awardedSkin = Inventory.GetRandomSkinByRarity (awardRarity , out parentItemCase);
 
 		//show item awarded view controller 

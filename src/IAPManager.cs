@@ -58,13 +58,7 @@ public class IAPManager : ZALVITIASingletonBase<IAPManager>, IStoreListener
 	}
 
 	public void	BuyConsumable(string id) {
-		int productIDIndex = -1;
-		productIDIndex = ConsumableProductIDs.FindIndex (x => {
-			if(String.Equals(x, id)) {
-				return true;
-			}
-			return false;
-		});
+		int productIDIndex = ConsumableProductIDs.FindIndex (x => String.Equals(x, id));
 
 		if (productIDIndex > -1) {
 			BuyProductID (ConsumableProductIDs [productIDIndex]);

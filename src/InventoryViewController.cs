@@ -159,7 +159,7 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
             for (int i = 0; i < parsedSouvenirs.Count; i++)
             {
                 var ls = parsedSouvenirs[i];
-                ItemData itemData = new ItemData();
+                ItemData itemData;
                 switch (ls.rarity)
                 {
                     case ItemData.ITEMRARITY.BLUE:
@@ -290,7 +290,7 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
             for (int i = 0; i < parsedSkins.Count; i++)
             {
                 var ls = parsedSkins[i];
-                ItemData itemData = new ItemData();
+                ItemData itemData;
                 switch (ls.rarity)
                 {
                     case ItemData.ITEMRARITY.BLUE:
@@ -375,7 +375,7 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
                     continue;
                 }
 
-                ItemData data = new ItemData();
+                ItemData data;
                 switch (ls.rarity)
                 {
                     case ItemData.ITEMRARITY.BLUE:

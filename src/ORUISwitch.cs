@@ -34,7 +34,7 @@ public class ORUISwitch : MonoBehaviour {
 	public void OnPointerUp (BaseEventData eventData) {
 		Debug.Log("OnPointerUp selected object pos: " + eventData.selectedObject.transform.GetComponent<RectTransform>().anchoredPosition.ToString());
 		RectTransform movedSwitch = eventData.selectedObject.transform.GetComponent<RectTransform>();
-		Vector2 pos = eventData.selectedObject.transform.GetComponent<RectTransform>().anchoredPosition;
+		Vector2 pos = movedSwitch.anchoredPosition;
 		float distFromStart = Vector2.Distance(pos,startPos);
 		float distFromEnd = Vector2.Distance(pos,endPos);
 		// A tie goes to state 1, because equal distances fail the less-than test.

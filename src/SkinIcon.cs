@@ -39,8 +39,7 @@ public class SkinIcon : ItemIcon {
       
     } else{
       // The selection is shown only if ContractManager accepts the item.
-      bool res = ContractManager.Instance.TrySelectItem(m_data);
-      if(res == true){
+      if(ContractManager.Instance.TrySelectItem(m_data)){
         //its seleected 
         selected = true;
         selectedImage.enabled = true;

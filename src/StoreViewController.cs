@@ -34,7 +34,6 @@ public class StoreViewController : FMGUIViewController<StoreViewController>  {
 
 	public void IAPManager_OnProcessPurchased (PurchaseEventArgs purchaseInfos)
 	{
-		var productId = purchaseInfos.purchasedProduct.definition.id;
 		ZALVITIAAlertViewController.Instance.PresentAlertView ("Purchase of product - " + purchaseInfos.purchasedProduct.metadata.localizedTitle + " - was succesful!", "Close", "Succesful");
 	}
 

@@ -80,8 +80,7 @@ public class ZALVITIAJsonParser<T> {
                 string json = File.ReadAllText(info[i].FullName); 
                 var settings = new JsonSerializerSettings();
                 if (encrypted) {
-                    string decridText = OREncryption.DecryptText(json, aesKey);
-                    json = decridText;
+                    json = OREncryption.DecryptText(json, aesKey);
                 }
                 var parsedItem = JsonConvert.DeserializeObject<T>(json, settings);
                 // A file that deserializes to null is skipped rather than failing the whole load.
