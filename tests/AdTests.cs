@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 11: rewarded videos and their daily limits, double earnings, interstitials, and Escape.
+/// Rewarded videos and their daily limits, double earnings, interstitials, and Escape.
 /// </summary>
 public class AdTests {
     static AdManager Ads { get { return ZALVITIASingletonBase<AdManager>.Instance; } }

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 4: buying a case opens it, the reel spins, the item under the indicator is awarded and saved, and
+/// Buying a case opens it, the reel spins, the item under the indicator is awarded and saved, and
 /// each opening is counted once.
 /// </summary>
 public class CaseOpeningTests {

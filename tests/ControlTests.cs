@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 14: the switch, the layout and progress controls, and the sounds.
+/// The switch, the layout and progress controls, and the sounds.
 /// </summary>
 public class ControlTests {
     [Fact]

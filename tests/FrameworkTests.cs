@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The UI framework and the data parser the jobs rest on, through the game running on the stand-in.
+/// The UI framework and the data parser the game rests on, through the game running on the stand-in.
 /// </summary>
 public class FrameworkTests {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 5: the inventory's tabs, selling, opening a saved case, and deleting everything.
+/// The inventory's tabs, selling, opening a saved case, and deleting everything.
 /// </summary>
 public class InventoryTests {
     const string CaseIcon = "Inventory/caseContent/CaseIcon(Clone)";

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 and 8: ranks with their rewards and keys, and perks with their levels and prices.
+/// Ranks with their rewards and keys, and perks with their levels and prices.
 /// </summary>
 public class RankPerkTests {
     [Fact]

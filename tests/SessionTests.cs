@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 and 13: rating the game, and sessions with their first-run flag.
+/// Rating the game, and sessions with their first-run flag.
 /// </summary>
 public class SessionTests {
     [Fact]

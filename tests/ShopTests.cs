@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 3, 9 and 10: the case shop and its locked switch, the shop, the store screen and the special offer.
+/// The case shop and its locked switch, the shop, the store screen and the special offer.
 /// Purchases are unpaid but where a test approves them itself.
 /// </summary>
 public class ShopTests {

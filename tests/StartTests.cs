@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 and 2: the first start with its welcome gift, and the daily reward of a later day.
+/// The first start with its welcome gift, and the daily reward of a later day.
 /// </summary>
 public class StartTests {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 6: ten skins of one rarity traded up for one of the next.
+/// Ten skins of one rarity traded up for one of the next.
 /// </summary>
 public class TradeUpTests {
     static string[] Icons(string content) {
