@@ -35,9 +35,9 @@ public class CaseIcon : MonoBehaviour {
 
 		// Button index 1 is "Sell"; Cancel (0) and the close button leave money and inventory
 		// unchanged.
-		ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((arg1, arg2) => {
+		ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((btn, idx) => {
 
-			if(arg2 == 1){
+			if(idx == 1){
 				
 				DataHolder.AddMoney(caseData.casePrice);
 				RankSystem.MoneyEarned += caseData.casePrice;
@@ -60,9 +60,9 @@ public class CaseIcon : MonoBehaviour {
 
 			string alertBody = "Are you sure you want to buy a key and open " + caseData.caseName +  " for $" + caseData.keyPrice + "?";
 
-			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((arg1, arg2) => {
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((btn, idx) => {
 
-				if(arg2 == 1){
+				if(idx == 1){
 				
 					DataHolder.RemoveMoney(caseData.keyPrice);
 
@@ -80,9 +80,9 @@ public class CaseIcon : MonoBehaviour {
 			
 			string alertBody = "You don't have enough money to buy a key for and open " + caseData.caseName + ", hack some more cases to get more money or press the shop button to get somemore instantly !";
 			
-			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((arg1, arg2) => {
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((btn, idx) => {
 				
-				if(arg2 == 1){
+				if(idx == 1){
                     ZALVITIASingletonBase<ShopViewController>.Instance.PresentViewController();
 
 				}

@@ -67,9 +67,9 @@ public class CaseShopViewController : FMGUIViewController<CaseShopViewController
         if(!DataHolder.IsSouvenirUnlocked && !DataHolder.IsStickerUnlocked)
         {
             string message = "You need to unlock souvenirs or stickers first, press the Shop button to unlock them";
-            ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((UnityEngine.UI.Button arg1, int arg2) =>
+            ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((UnityEngine.UI.Button btn, int idx) =>
             {
-                if (arg2 == 1)
+                if (idx == 1)
                 {
 
                     var pointer = new PointerEventData(EventSystem.current);

@@ -26,7 +26,7 @@ public class DailyRewardManager : MonoBehaviour {
         if (SessionTracker.isFirstRun) {
 
             //award $10
-            ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(false, true, (arg1, arg2) => {
+            ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView(false, true, (btn, idx) => {
                 ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController(false);
 
                 DataHolder.AddMoney(10f);
@@ -90,7 +90,7 @@ public class DailyRewardManager : MonoBehaviour {
 
             Case caseDat = Inventory.GetRandomCase();
 
-			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (arg1, arg2) => {
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (btn, idx) => {
 
 				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController ();
 
@@ -107,7 +107,7 @@ public class DailyRewardManager : MonoBehaviour {
 			// Money reward equals the rank id, so rank 5 gives $5.
 			int rewardMoney = rankId;
 
-			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (false, true, (arg1, arg2) => {
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (false, true, (btn, idx) => {
 
 				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController (false);
 
@@ -149,7 +149,7 @@ public class DailyRewardManager : MonoBehaviour {
 				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.RED , out parentCase);
 			}
 				
-			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (arg1, arg2) => {
+			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (btn, idx) => {
 
 				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController ();
 

@@ -223,9 +223,9 @@ public class InventoryViewController : FMGUIViewController<InventoryViewControll
         // The callback's second argument is the pressed button index; 1 is the DELETE button, as
         // the two buttons are listed after the title.
         string promptMessage = "Are yo sure want to remove every skin/sticker/souvenir you opened until now?";
-        ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((arg1, arg2) =>
+        ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView((btn, idx) =>
         {
-            if (arg2 == 1)
+            if (idx == 1)
             {
                 DeleteAllLocalItems();
             }
