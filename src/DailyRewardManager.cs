@@ -88,18 +88,18 @@ public class DailyRewardManager : MonoBehaviour {
 		switch (randomIndex) {
 		case 0:
 
-            Case caseDat = Inventory.GetRandomCase();
+            Case rewardCase = Inventory.GetRandomCase();
 
 			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (btn, idx) => {
 
 				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController ();
 
-				ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(caseDat);
+				ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController(rewardCase);
                 // For case and skin rewards, the finished event waits until the award view closes.
                 ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += HandleEViewControllerClosed;
 
 
-			} , "Your daily random reward was a " + caseDat.caseName + " crack it Open in the Cases and Skins menu ! Enjoy!", 1, "Your Daily Reward", new string[] { "Accept" });
+			} , "Your daily random reward was a " + rewardCase.caseName + " crack it Open in the Cases and Skins menu ! Enjoy!", 1, "Your Daily Reward", new string[] { "Accept" });
 			break;
 
 		case 1:
@@ -123,41 +123,41 @@ public class DailyRewardManager : MonoBehaviour {
 
 		case 2:
 
-			// Default objects keep dat and parentCase valid if no rank range matches.
-			ItemData dat = new ItemData ();
+			// Default objects keep rewardSkin and parentCase valid if no rank range matches.
+			ItemData rewardSkin = new ItemData ();
 			Case parentCase = new Case ();
 
 			// These checks run in order, so later matches override earlier ones: rank 10 to 16
 			// gives pink, 17 or more gives red.
 			if( rankId < 7){
-				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.BLUE , out parentCase);
+				rewardSkin = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.BLUE , out parentCase);
 			}
 
 			if( rankId >= 7 && rankId < 10 ){
-				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PURPLE , out parentCase);
+				rewardSkin = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PURPLE , out parentCase);
 			}
 
 			if (rankId >= 10 && rankId < 15) {
-				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK , out parentCase);
+				rewardSkin = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK , out parentCase);
 			}
 
 			if (rankId >= 10 && rankId < 17) { // gold is disabled
-				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK,out parentCase);
+				rewardSkin = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.PINK,out parentCase);
 			}
 
 			if (rankId >= 17) {
-				dat = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.RED , out parentCase);
+				rewardSkin = Inventory.GetRandomSkinByRarity( ItemData.ITEMRARITY.RED , out parentCase);
 			}
 				
 			ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.PresentAlertView (true, true, (btn, idx) => {
 
 				ZALVITIASingletonBase<ZALVITIAAlertViewController>.Instance.CloseViewController ();
 
-				ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController (dat, parentCase.caseName);
+				ZALVITIASingletonBase<ItemAwardView>.Instance.PresentViewController (rewardSkin, parentCase.caseName);
                 ZALVITIASingletonBase<ItemAwardView>.Instance.EViewControllerClosed += HandleEViewControllerClosed;
 
 
-			} , "Congrats your daily random reward was a " + dat.weaponType +  " " + dat.skinName + " skin! Remember you can receive rarer items once you rank up so make sure you track your progress at the Ranks menu !\nEnjoy" , 1, "Your Daily Reward" , new string[]{"Accept"});
+			} , "Congrats your daily random reward was a " + rewardSkin.weaponType +  " " + rewardSkin.skinName + " skin! Remember you can receive rarer items once you rank up so make sure you track your progress at the Ranks menu !\nEnjoy" , 1, "Your Daily Reward" , new string[]{"Accept"});
 			break;
 		
 		default:
